@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so adding it to an object has no effect.
+/// </summary>
+public class AnimateToggle : MonoBehaviour
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour yet; the end screen is shown by ChallengeManager.
+/// </summary>
+public class ChallengeEndManager : MonoBehaviour 
+{
+	
+}

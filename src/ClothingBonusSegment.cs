@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker type with no members of its own; all behaviour comes from BonusSegment.
+/// </summary>
+public class ClothingBonusSegment : BonusSegment
+{
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no settings.
+/// </summary>
+public class ClothingStoreSettings : ScriptableObject {
+	
+}

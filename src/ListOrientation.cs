@@ -1,0 +1,11 @@
+using UnityEngine;
+using DarkTonic.MasterAudio;
+
+/// <summary>
+/// Direction in which a list lays out its entries.
+/// </summary>
+public enum ListOrientation
+{
+    VERTICAL,
+    HORIZONTAL
+};

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Material is serialized but hidden from the inspector.
+/// </summary>
+public class PenguinSkin : PenguinAttachment
+{
+	[SerializeField]
+	[HideInInspector]
+	public Material material;
+}

@@ -1,0 +1,77 @@
+/// <summary>
+/// Members take implicit values in declaration order, so inserting a member in the middle renumbers
+/// every member after it. Any stat stored or compared by its number then refers to a different
+/// member, so new stats are safest added at the end. The names form a grid: TOTAL or UNIQUE,
+/// crossed with rarity and item slot.
+/// </summary>
+public enum StatType
+{
+	PLAYTIME,
+	TOTAL_PLAYTIME,
+	COINS,
+	KEYS,
+	
+	TOTAL_COINS,
+	TOTAL_KEYS,
+	
+	CLOTHING_PACKAGES,
+	
+	TOTAL_CLOTHES,
+	UNIQUE_CLOTHES,
+	
+	TOTAL_HATS,
+	TOTAL_TORSOS,
+	TOTAL_ACCESSORIES,
+	TOTAL_SKINS,
+	
+	UNIQUE_HATS,
+	UNIQUE_TORSOS,
+	UNIQUE_ACCESSORIES,
+	UNIQUE_SKINS,
+
+	TOTAL_COMMONS,
+	TOTAL_UNCOMMONS,
+	TOTAL_RARES,
+	
+	UNIQUE_COMMONS,
+	UNIQUE_UNCOMMONS,
+	UNIQUE_RARES,
+
+	TOTAL_COMMON_HATS,
+	TOTAL_COMMON_TORSOS,
+	TOTAL_COMMON_ACCESSORIES,
+	TOTAL_COMMON_SKINS,
+	
+	TOTAL_UNCOMMON_HATS,
+	TOTAL_UNCOMMON_TORSOS,
+	TOTAL_UNCOMMON_ACCESSORIES,
+	TOTAL_UNCOMMON_SKINS,
+
+	TOTAL_RARE_HATS,
+	TOTAL_RARE_TORSOS,
+	TOTAL_RARE_ACCESSORIES,
+	TOTAL_RARE_SKINS,
+
+	UNIQUE_COMMON_HATS,
+	UNIQUE_COMMON_TORSOS,
+	UNIQUE_COMMON_ACCESSORIES,
+	UNIQUE_COMMON_SKINS,
+
+	UNIQUE_UNCOMMON_HATS,
+	UNIQUE_UNCOMMON_TORSOS,
+	UNIQUE_UNCOMMON_ACCESSORIES,
+	UNIQUE_UNCOMMON_SKINS,
+
+	UNIQUE_RARE_HATS,
+	UNIQUE_RARE_TORSOS,
+	UNIQUE_RARE_ACCESSORIES,
+	UNIQUE_RARE_SKINS
+	
+}
+
+public enum EnemyAnalyticType
+{
+    ENEMY,
+    OBSTACLE,
+    WALL
+}

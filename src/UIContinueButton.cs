@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class UIContinueButton : MonoBehaviour {
+  public UIContinueScreen parent;
+  public Material enabledMaterial;
+  public Material disabledMaterial;
+
+  private void Awake() {
+    renderer.sharedMaterial = ProgressKeeper.continues > 0 ? enabledMaterial : disabledMaterial;
+  }
+
+  private void OnClick() {
+    // With no continues the click changes nothing.
+    if (ProgressKeeper.continues <= 0)
+      return;
+
+    renderer.sharedMaterial = ProgressKeeper.continues > 0 ? enabledMaterial : disabledMaterial;
+  }
+}
