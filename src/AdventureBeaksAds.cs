@@ -1,5 +1,4 @@
 using UnityEngine;
-using TelriNex;
 
 public class AdventureBeaksAds
 {

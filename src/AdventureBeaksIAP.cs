@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Magic;
-using TelriNex;
 
 public class AdventureBeaksIAP
 {

@@ -84,7 +84,7 @@ public class AnimateShownHidden : MonoBehaviour
     /// <summary>
     /// Activates before animating, because a tween on an inactive object would not be seen.
     /// </summary>
-    public virtual void Show(System.Action callback)
+    public virtual void Show(System.Action callback = null)
     {
         shown = true;
         _targetPosition = _defaultPosition;
@@ -96,7 +96,7 @@ public class AnimateShownHidden : MonoBehaviour
         Animate(showDuration, showDelay, showFunction.function);
     }
 
-    public virtual void Hide(System.Action callback)
+    public virtual void Hide(System.Action callback = null)
     {
         shown = false;
         _targetPosition = _defaultPosition + hiddenPosition;

@@ -61,7 +61,7 @@ public class AnimateShownHiddenColor : MonoBehaviour
         }
     }
 
-    public virtual void Show(System.Action callback)
+    public virtual void Show(System.Action callback = null)
     {
         shown = true;
         _endingValue = _defaultValue;
@@ -70,7 +70,7 @@ public class AnimateShownHiddenColor : MonoBehaviour
         Animate(showDuration, showDelay, showFunction.function);
     }
 
-    public virtual void Hide(System.Action callback)
+    public virtual void Hide(System.Action callback = null)
     {
         shown = false;
         _endingValue = hiddenValue;

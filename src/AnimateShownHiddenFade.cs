@@ -60,7 +60,7 @@ public class AnimateShownHiddenFade : MonoBehaviour
         }
     }
 
-    public virtual void Show(System.Action callback)
+    public virtual void Show(System.Action callback = null)
     {
         shown = true;
         _endingValue = _defaultValue;
@@ -69,7 +69,7 @@ public class AnimateShownHiddenFade : MonoBehaviour
         Animate(showDuration, showDelay, showFunction.function);
     }
 
-    public virtual void Hide(System.Action callback)
+    public virtual void Hide(System.Action callback = null)
     {
         shown = false;
         _endingValue = hiddenValue;

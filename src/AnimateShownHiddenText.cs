@@ -8,7 +8,7 @@ public class AnimateShownHiddenText : AnimateShownHidden
     /// The text is set after the tween starts. Subclasses that measure text must do so after
     /// calling this.
     /// </summary>
-    public virtual void Show(string text, System.Action callback)
+    public virtual void Show(string text, System.Action callback = null)
     {
         base.Show(callback);
         textMesh.text = text;

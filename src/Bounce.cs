@@ -24,13 +24,13 @@ public class Bounce : MonoBehaviour
         if (t < 0.5f)
         {
             t *= 2f;
-            t = GoKitLiteEasing.Quadratic.EaseInOut(t);
+            t = GoKitLiteEasing.Quadratic.EaseInOut(t, 1f);
             _transform.localPosition = Vector3.Lerp(_startPosition, _endPosition, t);
         }
         else
         {
             t = (t - 0.5f) * 2f;
-            t = GoKitLiteEasing.Quadratic.EaseInOut(t);
+            t = GoKitLiteEasing.Quadratic.EaseInOut(t, 1f);
             _transform.localPosition = Vector3.Lerp(_endPosition, _startPosition, t);
         }
     }

@@ -45,7 +45,7 @@ public class BubbleTrail : RecycleableObject
 							    .getId();
 	}
 
-	public void Detach(float delay)
+	public void Detach(float delay = 0.3f)
 	{
 		StartCoroutine(DoDetach(delay));
 	}

@@ -7,6 +7,15 @@ public class FreebieItem : StoreItem
 	
 	public FreebieType type { get; protected set; }
 
+	public FreebieItem(FreebieItemSettings settings) : base(settings.id)
+	{
+		type = settings.type;
+		title = settings.title;
+		description = settings.description;
+		buyText = settings.buyText;
+		icon = settings.icon;
+	}
+
 	public override bool available
 	{
 		get

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 
-using Facebook;
-using MiniJSON;
 
 /// <summary>
 /// Sources for a free reward.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TelriNex;
 
 public class IAPItem : StoreItem {
 	public string productIdentifier{ get; protected set; }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Direction in which a list lays out its entries.

@@ -227,7 +227,7 @@ public class SerializedPathMoverPoint
 		Gizmos.DrawWireSphere(_position, 0.5f);
 		Gizmos.color = new Color(Gizmos.color.r, Gizmos.color.g, Gizmos.color.b, 0.25f);
 		Gizmos.DrawSphere(_position, 0.5f);
-		if(_action == PathMoverPointAction.INITIAL) return;
+		if(_action == PathMoverPointAction.NONE) return;
 
 		if(_displayPath == null) CreateDisplayPath();
 		UpdateDrawPath();
@@ -316,7 +316,7 @@ public class SerializedPathMoverPoint
 	/// </summary>
 	protected void UpdateDrawPath()
 	{
-		if(_action == PathMoverPointAction.INITIAL) return;
+		if(_action == PathMoverPointAction.NONE) return;
 		if(_index == _parent.serializedPoints.Count - 1) return;
 
 		Vector3 nextPoint = _parent.serializedPoints[_index + 1].position;
@@ -577,7 +577,7 @@ public class PathMover : LevelUpdateable, ITriggerable
 		_subscriber = s;
 		if(_points == null || _points.count == 0) return;
 		if(_subscriber != null)
-			_subscriber(_points[_currentPointIndex].action, _points[_currentPointIndex].delay, (_points[_currentPointIndex].action != PathMoverPointAction.INITIAL && _points[_currentPointIndex + 1].position.x > _points[_currentPointIndex].position.x));
+			_subscriber(_points[_currentPointIndex].action, _points[_currentPointIndex].delay, (_points[_currentPointIndex].action != PathMoverPointAction.NONE && _points[_currentPointIndex + 1].position.x > _points[_currentPointIndex].position.x));
 	}
 
 	public void Trigger()
@@ -611,7 +611,7 @@ public class PathMover : LevelUpdateable, ITriggerable
 
 		if(onPoint != _currentPointIndex && _subscriber != null)
 		{
-			_subscriber(_points[_currentPointIndex].action, _points[_currentPointIndex].delay, (_points[_currentPointIndex].action != PathMoverPointAction.INITIAL && _points[_currentPointIndex + 1].position.x > _points[_currentPointIndex].position.x));
+			_subscriber(_points[_currentPointIndex].action, _points[_currentPointIndex].delay, (_points[_currentPointIndex].action != PathMoverPointAction.NONE && _points[_currentPointIndex + 1].position.x > _points[_currentPointIndex].position.x));
 		}
 
 		return _points[_currentPointIndex].CalculatePosition(_points[_currentPointIndex + 1], time);

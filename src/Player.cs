@@ -424,10 +424,10 @@ public class Player : MonoBehaviour {
 	
 	void LateUpdate() {
 	 	if(_state == PlayerState.WAITING) {
-			if((PlayerInput.inputState != InputState.NOTHING) ||
-					(PlayerInput.allowPlayerInput && (InputManager.inputs[0].gamePhase == InputPhase.START))) {
+			if((PlayerInput.inputState != InputState.NONE) ||
+					(PlayerInput.allowPlayerInput && (InputManager.inputs[0].gamePhase == InputPhase.BEGAN))) {
 				Run();
-				if(PlayerInput.inputState == InputState.NOTHING)
+				if(PlayerInput.inputState == InputState.NONE)
 					PlayerInput.ignoreNextInput = true;
 				else
 					PlayerInput.ClearInput();
@@ -628,7 +628,7 @@ public class Player : MonoBehaviour {
 		}
 	}
 	
-	public void CollectCoinsAndArtifacts(System.Action callback) {
+	public void CollectCoinsAndArtifacts(System.Action callback = null) {
 		// Coins are reset here without being added anywhere. Keys are added to progress.
 		_collectedCoins = 0;
 		

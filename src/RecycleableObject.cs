@@ -111,6 +111,13 @@ public class RecycleableObject : MonoBehaviour {
 	/// These overloads place the next free object; call them on the prefab or any instance, since
 	/// all share the same recycler.
 	/// </summary>
+	public RecycleableObject GetNext(Vector3 position) {
+		RecycleableObject o = _recycler.nextFree;
+		o._transform.position = position;
+	
+		return o;
+	}
+	
 	public RecycleableObject GetNext(Vector3 position, Quaternion rotation) {
 		RecycleableObject o = _recycler.nextFree;
 		o._transform.position = position;

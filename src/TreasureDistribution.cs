@@ -41,7 +41,7 @@ public class TreasureDistribution : ScriptableObject, IBonusItem {
 		float goBackTo = Mathf.Lerp(bottomRange, topRange, percent);
 		
 		float randomizer;
-		if(distribution == TreasureDistributionType.NORMAL) {
+		if(distribution == TreasureDistributionType.CURVE) {
 			// Two uniform 0..6 rolls sum to 0..12, peaked at 6, so the result clusters near the
 			// centre.
 			float randNorm = (Random.Range(0, 7) + Random.Range(0, 7)) / 12.0f;

@@ -33,7 +33,7 @@ public class UIContinueScreen : MonoBehaviour {
     GRInAppPurchase.OnItemPurchased -= OnItemPurchased;
   }
 
-  public void Show(System.Action callback) {
+  public void Show(System.Action callback = null) {
     // Pausing audio and time is undone only in ContinueGame; on the game over path it stays
     // paused.
     AudioListener.pause = true;

@@ -93,7 +93,7 @@ public class UILevelMenu : MonoBehaviour
 	/// Calling this while already shown hides first and then shows again. The gate argument is not
 	/// passed on that retry, so the re-show always shows a level.
 	/// </summary>
-	public void Show (Action callback, UIMapGate gate = null)
+	public void Show (Action callback = null, UIMapGate gate = null)
 	{
 		if(_shown)
 		{
@@ -137,7 +137,7 @@ public class UILevelMenu : MonoBehaviour
 		GRInAppPurchase.OnItemPurchased += OnItemPurchased;
 	}
 	
-	public void Hide (Action callback)
+	public void Hide (Action callback = null)
 	{
 		if(!_shown)
 		{

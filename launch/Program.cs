@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: does the engine's part for scene 0. It creates the GameObject that holds GameLauncher,
+/// adding the component by name as the engine does from the scene's data, runs frames until the game
+/// loads a scene, and prints the log (Debug output) and the scene that was loaded. The first argument
+/// is the folder used as persistentDataPath.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string dataPath = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "launch-data");
+		Directory.CreateDirectory(dataPath);
+		EngineHost.Reset();
+		EngineHost.SetPersistentDataPath(dataPath);
+		Console.WriteLine("persistentDataPath: " + dataPath);
+
+		GameObject launcher = new GameObject("GameLauncher");
+		if (launcher.AddComponent("GameLauncher") == null)
+		{
+			Console.WriteLine("GameLauncher is not in the build yet (see src/Game.csproj's <Compile Remove> list): nothing to start.");
+			return 0;
+		}
+
+		for (int frame = 0; frame < 600 && Application.loadedLevel == 0; frame++)
+		{
+			EngineHost.Frame();
+		}
+
+		if (EngineHost.exceptions.Count > 0)
+		{
+			Console.WriteLine("failed: " + EngineHost.exceptions[0]);
+			return 1;
+		}
+		if (Application.loadedLevel == 0)
+		{
+			Console.WriteLine("failed: no scene was loaded");
+			return 1;
+		}
+		Console.WriteLine("scene " + Application.loadedLevel + " loaded");
+		return 0;
+	}
+}
