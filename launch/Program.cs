@@ -16,14 +16,12 @@ public static class Program
 		Directory.CreateDirectory(dataPath);
 		EngineHost.Reset();
 		EngineHost.SetPersistentDataPath(dataPath);
+		GRPenguinServer.useTestServer = true;
 		Console.WriteLine("persistentDataPath: " + dataPath);
 
 		GameObject launcher = new GameObject("GameLauncher");
-		if (launcher.AddComponent("GameLauncher") == null)
-		{
-			Console.WriteLine("GameLauncher is not in the build yet (see src/Game.csproj's <Compile Remove> list): nothing to start.");
-			return 0;
-		}
+		launcher.AddComponent("GameLauncher");
+		Console.WriteLine("GameLauncher added: its Start sets up quality, IAP, progress, analytics, recording, billboards, ads and tweens, then picks the first scene");
 
 		for (int frame = 0; frame < 600 && Application.loadedLevel == 0; frame++)
 		{
@@ -41,6 +39,10 @@ public static class Program
 			return 1;
 		}
 		Console.WriteLine("scene " + Application.loadedLevel + " loaded");
+		if (GameState.currentTower != null)
+		{
+			Console.WriteLine("world " + GameState.currentWorld.index + " tower " + GameState.currentTower.index + " (" + GameState.currentTower.name + ") chosen");
+		}
 		return 0;
 	}
 }

@@ -13,12 +13,15 @@ public class GRPenguinServer
 	private const string version = "/v1";
 
 	/// <summary>
-	/// Requests always go to serverUrl; testUrl is not part of any built address.
+	/// True sends the requests to testUrl (this machine, where stubs/PenguinServer listens) instead
+	/// of serverUrl; runs and tests set it.
 	/// </summary>
-	private const string completeUrl = serverUrl + version;
-	private const string loginUrl = completeUrl + "/login";
-	private const string friendsUrl = completeUrl + "/friendlyPenguins";
-	private const string playerDataUrl = completeUrl + "/submitPlayerData";
+	public static bool useTestServer = false;
+
+	private static string completeUrl { get { return (useTestServer ? testUrl : serverUrl) + version; } }
+	private static string loginUrl { get { return completeUrl + "/login"; } }
+	private static string friendsUrl { get { return completeUrl + "/friendlyPenguins"; } }
+	private static string playerDataUrl { get { return completeUrl + "/submitPlayerData"; } }
 
 	public static System.Action loginFinishedEvent;
 	public static System.Action<string> loginFailedEvent;

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// All methods are empty, so login never completes and queries never call success or fail.
+/// Hands every call on to GRSocialNetworkingTest, the stand-in for the Facebook service: login
+/// always succeeds and FQL queries answer with its users. Initialize passes the events set here on
+/// to it, so they must be set before.
 /// </summary>
 public class GRSocialNetworkingCombo
 {	
@@ -18,7 +20,7 @@ public class GRSocialNetworkingCombo
 
 	#region Properties
 
-	public static string accessToken { get; protected set; }
+	public static string accessToken { get { return GRSocialNetworkingTest.accessToken; } }
 
 	#endregion
 
@@ -26,30 +28,39 @@ public class GRSocialNetworkingCombo
 
 	public static void Initialize()
 	{
+		GRSocialNetworkingTest.sessionOpenedEvent = sessionOpenedEvent;
+		GRSocialNetworkingTest.loginFailedEvent = loginFailedEvent;
+		GRSocialNetworkingTest.Initialize();
 	}
 
 	public static void LogIn()
 	{
+		GRSocialNetworkingTest.LogIn();
 	}
 	
 	public static void LogOut()
 	{
+		GRSocialNetworkingTest.LogOut();
 	}
 	
 	public static void FQLQuery(string query, System.Action< Dictionary<string, object> > success, System.Action< string > fail)
 	{
+		GRSocialNetworkingTest.FQLQuery( query, success, fail );
 	}
 	
 	public static void GraphRequest(string path, Action<object> success, Action<string> fail)
 	{
+		GRSocialNetworkingTest.GraphRequest( path, success, fail );
 	}
 	
 	public static void GraphRequest(string path, GRFacebook.HTTPVerb verb, Action<object> success, Action<string> fail)
 	{
+		GRSocialNetworkingTest.GraphRequest( path, verb, success, fail );
 	}
 	
 	public static void GraphRequest(string path, GRFacebook.HTTPVerb verb, Dictionary<string, object> parameters, Action<object> success, Action<string> fail)
 	{
+		GRSocialNetworkingTest.GraphRequest( path, verb, parameters, success, fail );
 	}
 
 	#endregion

@@ -29,14 +29,13 @@ public class InGameUI : MonoBehaviour {
 	
 	public static void EndGame(System.Action callback = null){
 		InputManager.allowInput = false;
-		// The count of 3 exceeds the two callbacks passed below, so this wrapper fires only if
-		// something else also calls it.
+		// Fires once both animations below have called back.
 		CallbackHelper cb = CallbackHelper.Get(delegate {
 			if(callback != null){
 				callback();
 			}
 			InputManager.allowInput = true;
-		}, 3);
+		}, 2);
 		UIPauseButton.instance.Hide(cb.Callback);
 		UIKeyBank.instance.Show(cb.Callback);
 	}

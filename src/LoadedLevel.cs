@@ -133,7 +133,7 @@ public class LoadedLevel
 		
 		// Runs after OnDeserialized; objects already taken into the level are kept in _objects.
 		for (int i = 0; i < prefabs.Length; i++)
-			prefabs[i].recycler.FreeActiveObjects();
+			if (prefabs[i] != null) prefabs[i].recycler.FreeActiveObjects();
 	}
 
 	protected ByteReader _reader;
@@ -249,7 +249,7 @@ public class LoadedLevel
 
 			ushort actualLength = _reader.ReadUInt16();
 			
-			if (prefabIndex >= _streamPrefabs.Length)
+			if (prefabIndex >= _streamPrefabs.Length || _streamPrefabs[prefabIndex] == null)
 			{
 				Debug.LogWarning("Unindexed prefab: " + prefabIndex);
 				// An unknown prefab is skipped by its stored byte length, so the entries after it
@@ -276,7 +276,7 @@ public class LoadedLevel
 			_objects[i].OnDeserialized(_objects);
 		
 		for (int i = 0; i < _streamPrefabs.Length; i++)
-			_streamPrefabs[i].recycler.FreeActiveObjects();
+			if (_streamPrefabs[i] != null) _streamPrefabs[i].recycler.FreeActiveObjects();
 		
 		// The water is moved only at the end of the stream, not in BeginStream.
 		_water.position = _streamLocation.MultiplyPoint(new Vector3(0, _waterHeight, 0));
@@ -398,7 +398,7 @@ public class LoadedLevel
 			}
 			ushort actualLength = reader.ReadUInt16();
 			
-			if (prefabIndex >= prefabs.Length)
+			if (prefabIndex >= prefabs.Length || prefabs[prefabIndex] == null)
 			{
 				Debug.LogWarning("Unindexed prefab: " + prefabIndex);
 				reader.Seek(actualLength, SeekOrigin.Current);

@@ -22,7 +22,7 @@ public class ManagerSetup : MonoBehaviour
 		// between normal and challenge.
 		if(GameState.currentWorld.index == 0)
 		{
-			IntroManager m = gameObject.AddComponent<IntroManager>();
+			TutorialManager m = gameObject.AddComponent<TutorialManager>();
 			m.endLevelFlag = endLevelFlag;
 			m.startLevelSign = s;
 			m.Init(player, cameraFollow, character, music, specialBlockMaterial, lockMaterial, waterMaterial, waterTop);

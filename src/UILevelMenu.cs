@@ -90,8 +90,8 @@ public class UILevelMenu : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Calling this while already shown hides first and then shows again. The gate argument is not
-	/// passed on that retry, so the re-show always shows a level.
+	/// Calling this while already shown hides first and then shows again with the same arguments.
+	/// The callback runs once the close button has finished showing.
 	/// </summary>
 	public void Show (Action callback = null, UIMapGate gate = null)
 	{
@@ -99,7 +99,7 @@ public class UILevelMenu : MonoBehaviour
 		{
 			Hide(
 				delegate() {
-					Show(callback);
+					Show(callback, gate);
 				}
 			);
 			
@@ -108,7 +108,7 @@ public class UILevelMenu : MonoBehaviour
 		
 		_shown = true;
 		
-		closeButton.Show();
+		closeButton.Show(callback);
 		
 		magnifyingGlass.Show();
 		mask.Show();
@@ -146,7 +146,7 @@ public class UILevelMenu : MonoBehaviour
 		
 		_shown = false;
 		
-		closeButton.Hide();
+		closeButton.Hide(callback);
 		
 		magnifyingGlass.Hide();
 		mask.Hide();

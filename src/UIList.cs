@@ -327,6 +327,8 @@ public abstract class UIList <T> : UIListBase
 		gameObject.SetActive(true);
 		_animating = true;
 		SnapToTop();
+		// With no elements nothing reports in, so the count is met here.
+		if(_listElements.Count == 0) cb.Callback();
 		int visibleCount = 0;
 		for(int i = 0; i < _listElements.Count; i ++)
 		{
@@ -350,6 +352,7 @@ public abstract class UIList <T> : UIListBase
 		
 		_animateCallback = callback;
 		_animating = true;
+		if(_listElements.Count == 0) cb.Callback();
 		int visibleCount = 0;
 		if(!reverseHide)
 		{

@@ -21,10 +21,10 @@ public class UIMapBonus : UIMapElement {
 	
 		if (!unlocked) return;
 		
-		// Always loads world 0, whatever worldIndex holds.
-		GameState.currentWorld = ProgressKeeper.worldRegistry[0];
+		// No tower makes scene 2 run the bonus level of this world.
+		GameState.currentWorld = ProgressKeeper.worldRegistry[worldIndex];
 		GameState.currentTower = null;
-		Application.LoadLevel(1);
+		Application.LoadLevel(2);
 	}
 	
 	public override void Animate (System.Action callback) {

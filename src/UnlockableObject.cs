@@ -69,10 +69,11 @@ public class UnlockableObject : DestructibleObject
 			_id = sb.ToString();
 		}
 		
-		// Doors already unlocked in this tower are freed at load so they stay open.
+		// Doors already unlocked in this tower are hidden at load so they stay open. Freeing one
+		// here would hand it out again to the next object of this level.
 		if (GameState.currentTower.GetDoorUnlocked(id))
 		{
-			Free();
+			SetActive(false);
 		}
 	}
 	

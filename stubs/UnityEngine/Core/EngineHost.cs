@@ -400,6 +400,14 @@ namespace UnityEngine
 			t = SearchType(name);
 			if (t == null)
 			{
+				// Like Unity, the engine loads the game's assembly (Assembly-CSharp) itself.
+				try
+				{
+					Assembly.Load("Assembly-CSharp");
+				}
+				catch (Exception)
+				{
+				}
 				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 				{
 					foreach (AssemblyName r in a.GetReferencedAssemblies())

@@ -18,6 +18,7 @@ namespace UnityEngine
 	/// Field values: enums by name, arrays and lists as JSON arrays, [Serializable] classes and structs as
 	/// objects; a field holding an asset names its Resources path, and inside a prefab "./" names the root
 	/// and "./Child/Grandchild" an object below it. Art asked for by type with no file is a blank placeholder.
+	/// "$type" may name the class instead of "type", which then sets a field called type.
 	/// </summary>
 	public static class Resources
 	{
@@ -221,11 +222,12 @@ namespace UnityEngine
 
 		static Object ReadJson(string path, string name, JObject json, Type type)
 		{
-			if (json["components"] != null || (json["type"] == null && type == typeof(GameObject)))
+			JToken cls = json["$type"] ?? json["type"];
+			if (json["components"] != null || (cls == null && type == typeof(GameObject)))
 			{
 				return ReadPrefab(path, name, json);
 			}
-			Type t = json["type"] != null ? EngineHost.FindType((string)json["type"]) : type;
+			Type t = cls != null ? EngineHost.FindType((string)cls) : type;
 			if (t == null || t.IsAbstract || t == typeof(Object) || !typeof(Object).IsAssignableFrom(t))
 			{
 				Debug.LogError("Resources: no asset type for " + path);
@@ -273,7 +275,7 @@ namespace UnityEngine
 			{
 				foreach (JObject c in components)
 				{
-					string typeName = (string)c["type"];
+					string typeName = (string)(c["$type"] ?? c["type"]);
 					Type t = EngineHost.FindType(typeName);
 					if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
 					{
@@ -301,7 +303,7 @@ namespace UnityEngine
 			Type type = target.GetType();
 			foreach (JProperty p in json.Properties())
 			{
-				if (p.Name == "type" && target is Object)
+				if ((p.Name == "$type" || (p.Name == "type" && json["$type"] == null)) && target is Object)
 				{
 					continue;
 				}

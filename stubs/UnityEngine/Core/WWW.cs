@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A real HTTP request (GET, or POST with data). A coroutine that yields it goes on once it is done;
+	/// A real HTTP request (GET, or POST with data) to this machine (loopback). A coroutine that yields it goes on once it is done;
 	/// the frame waits for the answer, as frame time is simulated anyway.
 	/// </summary>
 	public class WWW
@@ -28,6 +28,13 @@ namespace UnityEngine
 
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
+			// This machine reaches no network but its own: other hosts fail as if offline.
+			if (!new Uri(url).IsLoopback)
+			{
+				_error = "Could not resolve host: " + new Uri(url).Host;
+				_isDone = true;
+				return;
+			}
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null)
 			{
@@ -73,7 +80,10 @@ namespace UnityEngine
 
 		internal void WaitDone()
 		{
-			_task.Wait();
+			if (_task != null)
+			{
+				_task.Wait();
+			}
 		}
 
 		public bool isDone
