@@ -135,6 +135,24 @@ namespace UnityEngine
 			return IsSerializableClass(ft);
 		}
 
+		/// <summary>
+		/// As Unity's serialisation does for a new script, a serialised field of a [Serializable] class
+		/// that is still null gets a new instance.
+		/// </summary>
+		internal static void CreateSerializedObjects(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Cloner).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && IsSerializableClass(f.FieldType) && f.GetValue(c) == null)
+					{
+						f.SetValue(c, NewInstance(f.FieldType));
+					}
+				}
+			}
+		}
+
 		internal static bool IsSerializableClass(Type ft)
 		{
 			return ft.IsClass && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)

@@ -174,6 +174,7 @@ namespace UnityEngine
 				Component._attaching = previous;
 			}
 			c._gameObject = this;
+			Cloner.CreateSerializedObjects(c);
 			_components.Add(c);
 			return c;
 		}

@@ -18,5 +18,12 @@ namespace UnityEngine
 		{
 			return mask._mask;
 		}
+
+		public static implicit operator LayerMask(int mask)
+		{
+			LayerMask m = new LayerMask();
+			m._mask = mask;
+			return m;
+		}
 	}
 }

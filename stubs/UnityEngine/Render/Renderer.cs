@@ -33,6 +33,11 @@ namespace UnityEngine
 		{
 			get
 			{
+				// Like Unity, a renderer with no material gets a default one here.
+				if (_sharedMaterials.Length == 0)
+				{
+					_sharedMaterials = new Material[] { new Material((Shader)null) };
+				}
 				OwnMaterials();
 				return sharedMaterial;
 			}
