@@ -52,7 +52,9 @@ public class Collectible : SaveableObject
 		if (c != null)
 			c.enabled = false;
 
-		Free();
+		// A pickup placed in the editor's level (test play) belongs to no pool.
+		if (recycler != null) Free();
+		else gameObject.SetActive(false);
 	}
 
 	/// <summary>

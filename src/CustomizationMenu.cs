@@ -41,17 +41,10 @@ public class CustomizationMenu : MonoBehaviour
 	// Functions
 	//---------------------------------------
 
-	/// <summary>
-	/// Penguins the collected artifacts pay for are unlocked (and saved) here, so the one
-	/// announced on the map can be dressed.
-	/// </summary>
 	public void Show()
 	{
 		hudCamera.enabled = true;
 		mainCamera.enabled = true;
-		
-		ProgressKeeper.RefreshPenguins();
-		ProgressKeeper.wardrobe.SaveProgress(true);
 	}
 	
 	public void Hide()

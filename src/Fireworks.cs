@@ -26,8 +26,8 @@ public class Fireworks : MonoBehaviour
 
         Transform t = transform;
 
-        // Challenge towers get 8 bursts and others get 14.
-        _fireworks = new ParticleSystem[GameState.currentTower.isChallenge ? 8 : 14];
+        // Challenge towers get 8 bursts and others (and the bonus level, with no tower) get 14.
+        _fireworks = new ParticleSystem[GameState.currentTower != null && GameState.currentTower.isChallenge ? 8 : 14];
 
         for (int i = 0; i < _fireworks.Length; i++)
         {

@@ -86,6 +86,7 @@ public class MapMenu : MonoBehaviour
 		string s = ProgressKeeper.CheckUnlockPenguins();
 		if(string.IsNullOrEmpty(s)) return;
 		
+		ProgressKeeper.RefreshPenguins();
 		unlock.Show(s);
 	}
 

@@ -481,6 +481,9 @@ public class ProgressKeeper : MonoBehaviour
 	public static void Clear()
 	{
 		ProgressKeeper.wardrobe.Clear();
+		ProgressKeeper.wardrobe.SaveProgress(true);
+		ProgressKeeper.worldRegistry.ClearProgress();
+		ProgressKeeper._saveFile.Clear();
 		// This removes all prefs, including settings that SwapSaveFile keeps; resetting
 		// _initialized lets Initialize run again and resubscribe the handlers.
 		PlayerPrefs.DeleteAll();

@@ -5,9 +5,10 @@ public class TutorialManager : TowerManagerBase
 {
 	protected override void OnDestroy ()
 	{
-		base.OnDestroy();
-		// Reaching the last level marks the tutorial tower finished when the manager is destroyed.
+		// Reaching the last level marks the tutorial tower finished when the manager is destroyed;
+		// checked before the base exits the tower that _towerOver reads.
 		if(_towerOver) GameState.currentTower.Finish();
+		base.OnDestroy();
 	}
 	
 	public override void Init (Player p, CameraFollowOrtho follow, Character c, MusicManager m, Material blockMat, Material lockMat, Material waterMat, Material waterTopMat)

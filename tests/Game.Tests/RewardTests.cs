@@ -1,0 +1,142 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J16 freebies, bought like any store item through UIIAPBlocker (the only caller of
+/// StoreItem.Purchase), and J17 treasure chests, banked in a level and opened at the tower's end.
+/// </summary>
+public class RewardTests
+{
+	[Fact]
+	public void SharingGrantsItsCoinsOnceWithoutCountingAsAPurchase()
+	{
+		FreshInstall.Launch();
+		UIIAPBlocker blocker = PurchaseTests.CreateBlocker();
+		int coins = ProgressKeeper.coins;
+
+		blocker.PurchaseItem(AdventureBeaksIAP.facebook);
+		Assert.Equal(coins + 1000, ProgressKeeper.coins);
+		Assert.Contains(FreebieItem.facebookURL, EngineHost.openedUrls);
+		Assert.False(ProgressKeeper.madePurchase);
+
+		blocker.PurchaseItem(AdventureBeaksIAP.facebook);
+		Assert.Equal(coins + 1000, ProgressKeeper.coins);
+		Assert.False(GRInAppPurchase.purchasingItem);
+	}
+
+	[Fact]
+	public void ARewardedVideoGrantsItsCoinsOnlyWhenWatched()
+	{
+		FreshInstall.Launch();
+		new GameObject("HeyZapController").AddComponent<HeyZapController>();
+		UIIAPBlocker blocker = PurchaseTests.CreateBlocker();
+		int coins = ProgressKeeper.coins;
+		bool input = InputManager.allowInput;
+
+		blocker.PurchaseItem(AdventureBeaksIAP.vungle);
+		HZIncentivizedAd.makeAvailable("abreward", false);
+		blocker.PurchaseItem(AdventureBeaksIAP.vungle);
+		Assert.Equal(coins, ProgressKeeper.coins);
+		Assert.False(GRInAppPurchase.purchasingItem);
+		Assert.Equal(input, InputManager.allowInput);
+
+		HZIncentivizedAd.makeAvailable("abreward", true);
+		blocker.PurchaseItem(AdventureBeaksIAP.vungle);
+		Assert.Equal(coins + 300, ProgressKeeper.coins);
+		Assert.False(ProgressKeeper.madePurchase);
+	}
+
+	[Fact]
+	public void ABankedChestOpensAtTheTowersEndGrantsItsTreasureAndIsRecordedOpened()
+	{
+		FreshInstall.Launch();
+		const string chestId = "c0000000000000000000000000000001";
+		GameState.currentWorld = ProgressKeeper.worldRegistry[1];
+		GameState.currentTower = GameState.currentWorld[0];
+		int magnets = ProgressKeeper.coinMagnets;
+
+		UIChestBank bank = CreateChestBank();
+		TreasureChest.LoadTreasures();
+		GameObject chestObject = Object.Instantiate(Resources.Load("LevelPrefabs/TreasureChest", typeof(GameObject))) as GameObject;
+		TreasureChest chest = chestObject.GetComponent<TreasureChest>();
+		chest.treasureId = 2;
+		chest.SetId(chestId);
+		chest.Grab();
+
+		bank.BankChest(chest);
+		EngineHost.Frames(120);
+		Assert.Single(bank.chests);
+
+		TowerEndManager manager = new GameObject("LevelManager").AddComponent<TowerEndManager>();
+		manager.OpenBankedChests();
+		EngineHost.Frames(300);
+		Assert.Empty(bank.chests);
+		Assert.Equal(magnets + 1, ProgressKeeper.coinMagnets);
+		Assert.True(GameState.currentTower.GetTreasureChestOpened(chestId));
+	}
+
+	/// <summary>
+	/// The game scene's chest bank: the HUD and main cameras, the bank icon, the drop area and the
+	/// chest that drops from the bank.
+	/// </summary>
+	static UIChestBank CreateChestBank()
+	{
+		new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
+		Camera hud = new GameObject("HUD Camera").AddComponent<Camera>();
+		hud.enabled = false;
+		Area area = new GameObject("DropArea").AddComponent<Area>();
+		area.transform.position = new Vector3(0f, 2f, 0f);
+		area.bounds = new Bounds(Vector3.zero, new Vector3(4f, 0f, 0f));
+
+		GameObject prefab = EngineHost.CreatePrefab("EndOfLevelChest");
+		prefab.AddComponent<BoxCollider>();
+		prefab.AddComponent<Rigidbody>();
+		EndOfLevelChest chestPrefab = prefab.AddComponent<EndOfLevelChest>();
+		chestPrefab.box = EngineHost.CreatePrefab("Box").transform;
+		chestPrefab.lid = EngineHost.CreatePrefab("Lid").transform;
+		chestPrefab.box.parent = prefab.transform;
+		chestPrefab.lid.parent = prefab.transform;
+
+		GameObject count = new GameObject("ChestCount");
+		AnimateShownHiddenText display = count.AddComponent<AnimateShownHiddenText>();
+		display.showFunction = new SerializedGoKitEasing();
+		display.hideFunction = new SerializedGoKitEasing();
+		display.textMesh = count.AddComponent<tk2dTextMesh>();
+
+		GameObject bankObject = new GameObject("UIChestBank");
+		bankObject.SetActive(false);
+		UIChestBank bank = bankObject.AddComponent<UIChestBank>();
+		bank.hudCamera = hud;
+		bank.bankTarget = new GameObject("BankIcon").transform;
+		bank.dropArea = area;
+		bank.chestPrefab = chestPrefab;
+		bank.display = display;
+		bankObject.SetActive(true);
+		return bank;
+	}
+
+	/// <summary>
+	/// The game scene's LevelManager at the end of its tower, with no run: its floor is at y 0 and
+	/// it updates nothing. OpenBankedChests starts the manager's own chest opening.
+	/// </summary>
+	class TowerEndManager : LevelManager
+	{
+		protected override Vector3 _levelStart
+		{
+			get { return Vector3.zero; }
+		}
+
+		protected override void LateUpdate()
+		{
+		}
+
+		protected override void OnDestroy()
+		{
+		}
+
+		public void OpenBankedChests()
+		{
+			StartCoroutine(OpenChests());
+		}
+	}
+}
