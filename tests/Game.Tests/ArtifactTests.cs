@@ -17,7 +17,7 @@ public class ArtifactTests
 		TowerData tower = GameState.currentWorld[0];
 		GameState.currentTower = tower;
 		UIArtifactBank bank = new GameObject("UIArtifactBank").AddComponent<UIArtifactBank>();
-		bank.display = SceneParts.Text("display");
+		bank.display = SceneParts.TextWidget(null, "display", Vector3.zero);
 
 		List<string> ids = new List<string>(tower.artifacts.Keys);
 		for (int i = 0; i < ids.Count; i++)

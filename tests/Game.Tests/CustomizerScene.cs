@@ -46,61 +46,61 @@ public class CustomizerScene
 		root.SetActive(false);
 		Transform r = root.transform;
 
-		Child(r, "input", Vector3.zero).AddComponent<MenuInput>();
-		s.hudCamera = Child(r, "hudCamera", new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
+		SceneParts.Child(r, "input", Vector3.zero).AddComponent<MenuInput>();
+		s.hudCamera = SceneParts.Child(r, "hudCamera", new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
 		s.hudCamera.orthographic = true;
 		s.hudCamera.orthographicSize = 5f;
-		Camera roomCamera = Child(r, "dressingCam", new Vector3(0f, 0f, -50f)).AddComponent<Camera>();
+		Camera roomCamera = SceneParts.Child(r, "dressingCam", new Vector3(0f, 0f, -50f)).AddComponent<Camera>();
 
 		// The outfitter: the name label above the hat list (rows of 4 cells, 2 units each).
-		s.outfitter = Child(r, "outfitter", Vector3.zero).AddComponent<UIOutfitsMenu>();
+		s.outfitter = SceneParts.Child(r, "outfitter", Vector3.zero).AddComponent<UIOutfitsMenu>();
 		s.outfitter.elements = new AnimateShownHidden[0];
-		s.outfitter.dressingRoom = Child(r, "room", Vector3.zero).AddComponent<UIDressingRoom>();
+		s.outfitter.dressingRoom = SceneParts.Child(r, "room", Vector3.zero).AddComponent<UIDressingRoom>();
 		s.outfitter.dressingRoom.dressingCam = roomCamera;
 		s.outfitter.dressingRoom.penguin = Penguin(r);
 
-		GameObject nameLabel = Child(r, "name", new Vector3(0f, 4f, 0f));
+		GameObject nameLabel = SceneParts.Child(r, "name", new Vector3(0f, 4f, 0f));
 		nameLabel.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 1f);
-		s.penguinName = Widget<UIPenguinName>(nameLabel);
+		s.penguinName = nameLabel.AddComponent<UIPenguinName>();
 		s.penguinName.textMesh = nameLabel.AddComponent<tk2dTextMesh>();
 		s.penguinName.menu = s.outfitter;
-		s.penguinName.blocker = Child(r, "blocker", Vector3.zero);
+		s.penguinName.blocker = SceneParts.Child(r, "blocker", Vector3.zero);
 		s.outfitter.penguinName = s.penguinName;
 
-		UITabManager tabs = Child(r, "tabs", new Vector3(0f, -20f, 0f)).AddComponent<UITabManager>();
-		tabs.tabs = new UITab[] { Child(tabs.transform, "hatTab", Vector3.zero).AddComponent<UITab>() };
+		UITabManager tabs = SceneParts.Child(r, "tabs", new Vector3(0f, -20f, 0f)).AddComponent<UITabManager>();
+		tabs.tabs = new UITab[] { SceneParts.Child(tabs.transform, "hatTab", Vector3.zero).AddComponent<UITab>() };
 		s.outfitter.tabs = tabs;
 
 		GameObject cell = EngineHost.CreatePrefab("clothingCell");
-		UIListClothing c = Widget<UIListClothing>(cell);
-		c.itemCount = PrefabChild(cell, "count").AddComponent<tk2dTextMesh>();
-		c.highlight = PrefabChild(cell, "highlight");
-		c.enabledBackground = PrefabChild(cell, "enabled");
-		c.disabledBackground = PrefabChild(cell, "disabled");
+		UIListClothing c = cell.AddComponent<UIListClothing>();
+		c.itemCount = SceneParts.PrefabChild(cell, "count").AddComponent<tk2dTextMesh>();
+		c.highlight = SceneParts.PrefabChild(cell, "highlight");
+		c.enabledBackground = SceneParts.PrefabChild(cell, "enabled");
+		c.disabledBackground = SceneParts.PrefabChild(cell, "disabled");
 		c.scaleTransform = cell.transform;
-		c.image = Image(PrefabChild(cell, "image"));
+		c.image = Image(SceneParts.PrefabChild(cell, "image"));
 		GameObject row = EngineHost.CreatePrefab("clothingRow");
-		UIListClothingCollection rc = Widget<UIListClothingCollection>(row);
+		UIListClothingCollection rc = row.AddComponent<UIListClothingCollection>();
 		rc.contentBounds = new Bounds(Vector3.zero, new Vector3(8f, 2f, 1f));
 		rc.clothingPrefab = cell;
 
-		UIListClothingList hatList = MakeList<UIListClothingList, List<ClothingData>>(Child(r, "hats", Vector3.zero), row, new Bounds(new Vector3(0f, -1f, 0f), new Vector3(8f, 6f, 1f)));
+		UIListClothingList hatList = MakeList<UIListClothingList, List<ClothingData>>(SceneParts.Child(r, "hats", Vector3.zero), row, new Bounds(new Vector3(0f, -1f, 0f), new Vector3(8f, 6f, 1f)));
 		hatList.menu = s.outfitter;
 		hatList.type = AttachmentType.HAT;
 		s.outfitter.clothingLists = new UIListClothingList[] { hatList };
 
-		s.collectorSets = Child(r, "sets", new Vector3(20f, 0f, 0f)).AddComponent<UICollectorSetDisplay>();
+		s.collectorSets = SceneParts.Child(r, "sets", new Vector3(20f, 0f, 0f)).AddComponent<UICollectorSetDisplay>();
 		s.collectorSets.menu = s.outfitter;
 		s.collectorSets.mannequin = Penguin(r);
-		s.collectorSets.setName = Child(r, "setName", Vector3.zero).AddComponent<tk2dTextMesh>();
-		s.collectorSets.hatImage = Image(Child(r, "setHat", Vector3.zero));
-		s.collectorSets.torsoImage = Image(Child(r, "setTorso", Vector3.zero));
-		s.collectorSets.accessoryImage = Image(Child(r, "setAccessory", Vector3.zero));
-		s.collectorSets.skinImage = Image(Child(r, "setSkin", Vector3.zero));
-		s.collectorSets.previousButton = Child(r, "previous", Vector3.zero);
-		s.collectorSets.nextButton = Child(r, "next", Vector3.zero);
-		s.collectorSets.equipButton = Child(r, "equip", Vector3.zero);
-		s.collectorSets.clothingInfo = Child(r, "info", Vector3.zero);
+		s.collectorSets.setName = SceneParts.Text(r, "setName", Vector3.zero);
+		s.collectorSets.hatImage = Image(SceneParts.Child(r, "setHat", Vector3.zero));
+		s.collectorSets.torsoImage = Image(SceneParts.Child(r, "setTorso", Vector3.zero));
+		s.collectorSets.accessoryImage = Image(SceneParts.Child(r, "setAccessory", Vector3.zero));
+		s.collectorSets.skinImage = Image(SceneParts.Child(r, "setSkin", Vector3.zero));
+		s.collectorSets.previousButton = SceneParts.Child(r, "previous", Vector3.zero);
+		s.collectorSets.nextButton = SceneParts.Child(r, "next", Vector3.zero);
+		s.collectorSets.equipButton = SceneParts.Child(r, "equip", Vector3.zero);
+		s.collectorSets.clothingInfo = SceneParts.Child(r, "info", Vector3.zero);
 		s.collectorSets.unavailableClothing = new Material(_material);
 		s.outfitter.collectorSets = s.collectorSets;
 
@@ -108,31 +108,26 @@ public class CustomizerScene
 		GameObject card = EngineHost.CreatePrefab("card");
 		card.SetActive(false);
 		UIClothingCard cc = card.AddComponent<UIClothingCard>();
-		cc.image = Image(PrefabChild(card, "image"));
-		cc.itemName = PrefabChild(card, "name").AddComponent<tk2dTextMesh>();
-		s.receivedClothing = Child(r, "received", new Vector3(-20f, 0f, 0f)).AddComponent<UIReceivedClothing>();
+		cc.image = Image(SceneParts.PrefabChild(card, "image"));
+		cc.itemName = SceneParts.PrefabChild(card, "name").AddComponent<tk2dTextMesh>();
+		s.receivedClothing = SceneParts.Child(r, "received", new Vector3(-20f, 0f, 0f)).AddComponent<UIReceivedClothing>();
 		s.receivedClothing.cardPrefab = cc;
-		GameObject cardBackground = Child(r, "cardBackground", Vector3.zero);
-		cardBackground.AddComponent<MeshRenderer>().sharedMaterial = _material;
-		AnimateShownHiddenColor bg = cardBackground.AddComponent<AnimateShownHiddenColor>();
-		bg.materialRenderer = cardBackground.GetComponent<MeshRenderer>();
-		bg.showFunction = new SerializedGoKitEasing();
-		bg.hideFunction = new SerializedGoKitEasing();
-		s.receivedClothing.background = bg;
-		s.receivedClothing.nextButton = Widget<AnimateShownHidden>(Child(r, "nextCard", Vector3.zero));
+		s.receivedClothing.background = SceneParts.Tint(r, "cardBackground");
+		s.receivedClothing.background.materialRenderer.sharedMaterial = _material;
+		s.receivedClothing.nextButton = SceneParts.Widget<AnimateShownHidden>(r, "nextCard", Vector3.zero);
 
-		s.dailyOutfit = Child(r, "daily", new Vector3(-20f, 0f, 0f)).AddComponent<UIDailyOutfit>();
+		s.dailyOutfit = SceneParts.Child(r, "daily", new Vector3(-20f, 0f, 0f)).AddComponent<UIDailyOutfit>();
 		s.dailyOutfit.mannequin = Penguin(r);
-		s.dailyOutfit.time = Child(r, "time", Vector3.zero).AddComponent<tk2dTextMesh>();
+		s.dailyOutfit.time = SceneParts.Text(r, "time", Vector3.zero);
 		s.dailyOutfit.dailyOutfitTurntable = s.dailyOutfit.mannequin.transform;
 		s.dailyOutfit.receivedClothing = s.receivedClothing;
-		s.dailyOutfit.outfitText = Widget<AnimateShownHidden>(Child(r, "outfitText", Vector3.zero));
-		s.dailyOutfit.outfitBackground = Widget<AnimateShownHidden>(Child(r, "outfitBackground", Vector3.zero));
-		s.dailyOutfit.mannequinAnim = Widget<AnimateShownHidden>(s.dailyOutfit.mannequin.gameObject);
-		s.dailyOutfit.buyButton = Widget<AnimateShownHidden>(Child(r, "buy", Vector3.zero));
-		s.dailyOutfit.buyText = Child(r, "buyText", Vector3.zero).AddComponent<tk2dTextMesh>();
+		s.dailyOutfit.outfitText = SceneParts.Widget<AnimateShownHidden>(r, "outfitText", Vector3.zero);
+		s.dailyOutfit.outfitBackground = SceneParts.Widget<AnimateShownHidden>(r, "outfitBackground", Vector3.zero);
+		s.dailyOutfit.mannequinAnim = s.dailyOutfit.mannequin.gameObject.AddComponent<AnimateShownHidden>();
+		s.dailyOutfit.buyButton = SceneParts.Widget<AnimateShownHidden>(r, "buy", Vector3.zero);
+		s.dailyOutfit.buyText = SceneParts.Text(r, "buyText", Vector3.zero);
 
-		s.customizer = Child(r, "customizer", Vector3.zero).AddComponent<CustomizationMenu>();
+		s.customizer = SceneParts.Child(r, "customizer", Vector3.zero).AddComponent<CustomizationMenu>();
 		s.customizer.hudCamera = s.hudCamera;
 		s.customizer.mainCamera = roomCamera;
 		s.customizer.hud = new AnimateShownHidden[0];
@@ -140,46 +135,46 @@ public class CustomizerScene
 		s.customizer.hubPenguin = Penguin(r);
 		s.customizer.dailyOutfit = s.dailyOutfit;
 		s.customizer.outfitter = s.outfitter;
-		s.customizer.transition = Child(r, "transition", Vector3.zero).AddComponent<UICustomizerTransition>();
-		s.customizer.transition.transitionCamera = Child(r, "transitionCam", new Vector3(0f, 0f, -50f)).AddComponent<Camera>();
+		s.customizer.transition = SceneParts.Child(r, "transition", Vector3.zero).AddComponent<UICustomizerTransition>();
+		s.customizer.transition.transitionCamera = SceneParts.Child(r, "transitionCam", new Vector3(0f, 0f, -50f)).AddComponent<Camera>();
 		s.customizer.transition.transitionPenguin = Penguin(r);
 
 		// The coin store, parked a screen below the HUD by its Start; the list sits in front of
 		// the store's background.
-		s.coinStore = Child(r, "coinStore", Vector3.zero).AddComponent<UICoinStore>();
+		s.coinStore = SceneParts.Child(r, "coinStore", Vector3.zero).AddComponent<UICoinStore>();
 		s.coinStore.hudCamera = s.hudCamera;
-		s.coinStore.button = Widget<AnimateShownHidden>(Child(r, "coinButton", Vector3.zero));
-		s.coinStore.buffer = Child(r, "buffer", Vector3.zero).transform;
-		s.coinStore.bufferAnim = Widget<AnimateShownHidden>(Child(s.coinStore.buffer, "bufferAnim", Vector3.zero));
+		s.coinStore.button = SceneParts.Widget<AnimateShownHidden>(r, "coinButton", Vector3.zero);
+		s.coinStore.buffer = SceneParts.Child(r, "buffer", Vector3.zero).transform;
+		s.coinStore.bufferAnim = SceneParts.Widget<AnimateShownHidden>(s.coinStore.buffer, "bufferAnim", Vector3.zero);
 		s.coinStore.backgroundMaterial = _material;
 		s.coinStore.padding = 1f;
 		GameObject coin = EngineHost.CreatePrefab("coinPack");
-		UICoinListElement ce = Widget<UICoinListElement>(coin);
+		UICoinListElement ce = coin.AddComponent<UICoinListElement>();
 		ce.contentBounds = new Bounds(Vector3.zero, new Vector3(6f, 2f, 1f));
-		ce.title = PrefabChild(coin, "title").AddComponent<tk2dTextMesh>();
-		ce.price = PrefabChild(coin, "price").AddComponent<tk2dTextMesh>();
+		ce.title = SceneParts.PrefabChild(coin, "title").AddComponent<tk2dTextMesh>();
+		ce.price = SceneParts.PrefabChild(coin, "price").AddComponent<tk2dTextMesh>();
 		ce.scaleTransform = coin.transform;
-		s.coinList = MakeList<UICoinList, StoreItem>(Child(s.coinStore.transform, "coinList", new Vector3(0f, 0f, -1f)), coin, new Bounds(new Vector3(0f, -2f, 0f), new Vector3(8f, 8f, 1f)));
+		s.coinList = MakeList<UICoinList, StoreItem>(SceneParts.Child(s.coinStore.transform, "coinList", new Vector3(0f, 0f, -1f)), coin, new Bounds(new Vector3(0f, -2f, 0f), new Vector3(8f, 8f, 1f)));
 		s.coinList.store = s.coinStore;
 		s.coinStore.coinList = s.coinList;
-		UIIAPBlocker blocker = Child(r, "iapBlocker", Vector3.zero).AddComponent<UIIAPBlocker>();
-		blocker.blocker = Widget<AnimateShownHidden>(blocker.gameObject);
+		UIIAPBlocker blocker = SceneParts.Child(r, "iapBlocker", Vector3.zero).AddComponent<UIIAPBlocker>();
+		blocker.blocker = blocker.gameObject.AddComponent<AnimateShownHidden>();
 
-		s.options = Child(r, "options", Vector3.zero).AddComponent<UIOptionsMenu>();
+		s.options = SceneParts.Child(r, "options", Vector3.zero).AddComponent<UIOptionsMenu>();
 		s.options.hudCamera = s.hudCamera;
 		s.options.elements = new AnimateShownHidden[0];
-		s.options.restoreButton = Widget<AnimateShownHidden>(Child(r, "restore", Vector3.zero));
-		s.options.controlsText = Child(r, "controlsText", Vector3.zero).AddComponent<tk2dTextMesh>();
-		s.options.soundText = Child(r, "soundText", Vector3.zero).AddComponent<tk2dTextMesh>();
-		s.options.restoreText = Child(r, "restoreText", Vector3.zero).AddComponent<tk2dTextMesh>();
+		s.options.restoreButton = SceneParts.Widget<AnimateShownHidden>(r, "restore", Vector3.zero);
+		s.options.controlsText = SceneParts.Text(r, "controlsText", Vector3.zero);
+		s.options.soundText = SceneParts.Text(r, "soundText", Vector3.zero);
+		s.options.restoreText = SceneParts.Text(r, "restoreText", Vector3.zero);
 
 		s.menu = MainMenu(r, s.options);
 		s.menu.hudCamera = s.hudCamera;
 		s.menu.customizer = s.customizer;
-		s.menu.map = Child(r, "map", Vector3.zero).AddComponent<MapMenu>();
+		s.menu.map = SceneParts.Child(r, "map", Vector3.zero).AddComponent<MapMenu>();
 		s.menu.map.enabled = false;
 		s.menu.map.hudCamera = s.hudCamera;
-		LooneyTunes iris = Child(r, "iris", Vector3.zero).AddComponent<LooneyTunes>();
+		LooneyTunes iris = SceneParts.Child(r, "iris", Vector3.zero).AddComponent<LooneyTunes>();
 		iris.irisCamera = s.hudCamera;
 
 		root.SetActive(true);
@@ -192,51 +187,13 @@ public class CustomizerScene
 	/// </summary>
 	public static _TEMP_MainMenu MainMenu(Transform parent, UIOptionsMenu options)
 	{
-		GameObject go = Child(parent, "mainMenu", Vector3.zero);
+		GameObject go = SceneParts.Child(parent, "mainMenu", Vector3.zero);
 		go.SetActive(false);
 		_TEMP_MainMenu m = go.AddComponent<_TEMP_MainMenu>();
 		m.enabled = false;
 		m.options = options;
 		go.SetActive(true);
 		return m;
-	}
-
-	/// <summary>
-	/// A press and release of the mouse (touch 0) at the world point, one frame each, through
-	/// InputManager's HUD camera.
-	/// </summary>
-	public static void Tap(Vector3 world)
-	{
-		Vector3 v = InputManager.hudCamera.WorldToViewportPoint(world);
-		Vector3 screen = new Vector3(v.x * Screen.width, v.y * Screen.height, 0f);
-		EngineHost.SetMouse(screen, true);
-		EngineHost.Frame();
-		EngineHost.SetMouse(screen, false);
-		EngineHost.Frame();
-	}
-
-	static GameObject Child(Transform parent, string name, Vector3 localPosition)
-	{
-		GameObject go = new GameObject(name);
-		go.layer = CollisionLayers.UI;
-		go.transform.parent = parent;
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
-	static GameObject PrefabChild(GameObject prefab, string name)
-	{
-		GameObject go = EngineHost.CreatePrefab(name);
-		go.transform.parent = prefab.transform;
-		return go;
-	}
-
-	static T Widget<T>(GameObject go) where T : AnimateShownHidden
-	{
-		T w = go.AddComponent<T>();
-		w.showFunction = new SerializedGoKitEasing();
-		w.hideFunction = new SerializedGoKitEasing();
-		return w;
 	}
 
 	static L MakeList<L, TItem>(GameObject go, GameObject elementPrefab, Bounds bounds) where L : UIList<TItem>
@@ -259,7 +216,7 @@ public class CustomizerScene
 	/// </summary>
 	static Mannequin Penguin(Transform parent)
 	{
-		GameObject go = Child(parent, "penguin", Vector3.zero);
+		GameObject go = SceneParts.Child(parent, "penguin", Vector3.zero);
 		SkinnedMeshRenderer mesh = go.AddComponent<SkinnedMeshRenderer>();
 		mesh.sharedMaterial = _material;
 		Mannequin m = go.AddComponent<Mannequin>();

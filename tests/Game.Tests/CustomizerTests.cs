@@ -20,11 +20,11 @@ public class CustomizerTests
 		EngineHost.Frames(60);
 
 		// The first cell of the hat list's first row holds the only owned hat.
-		CustomizerScene.Tap(new Vector3(-3f, 1f, 0f));
+		SceneParts.Tap(s.hudCamera, new Vector3(-3f, 1f, 0f));
 		Assert.Equal(2, ProgressKeeper.wardrobe.outfits[0].hat.id);
 		Assert.Equal(2, s.outfitter.dressingRoom.penguin.hat.id);
 
-		CustomizerScene.Tap(new Vector3(0f, 4f, 0f));
+		SceneParts.Tap(s.hudCamera, new Vector3(0f, 4f, 0f));
 		EngineHost.SetKeyboard("Pebbles", true);
 		EngineHost.Frame();
 		Assert.Equal("Pebbles", s.penguinName.textMesh.text);
@@ -45,13 +45,13 @@ public class CustomizerTests
 		s.customizer.SnapShowHudAndOutfitter();
 		EngineHost.Frame();
 
-		CustomizerScene.Tap(new Vector3(-3f, 1f, 0f));
+		SceneParts.Tap(s.hudCamera, new Vector3(-3f, 1f, 0f));
 		Assert.Null(ProgressKeeper.wardrobe.outfits[0].hat);
 
 		cap.Acquire();
-		CustomizerScene.Tap(new Vector3(-3f, 1f, 0f));
+		SceneParts.Tap(s.hudCamera, new Vector3(-3f, 1f, 0f));
 		Assert.Same(cap, ProgressKeeper.wardrobe.outfits[0].hat);
-		CustomizerScene.Tap(new Vector3(-3f, 1f, 0f));
+		SceneParts.Tap(s.hudCamera, new Vector3(-3f, 1f, 0f));
 		Assert.Null(ProgressKeeper.wardrobe.outfits[0].hat);
 		Assert.Null(s.outfitter.dressingRoom.penguin.hat);
 		Assert.Equal(1, cap.equipped);
@@ -149,12 +149,12 @@ public class CustomizerTests
 		// The first pack fills the top 2 units of the list.
 		Vector3 first = s.coinList.transform.position + new Vector3(0f, 1f, 0f);
 		int coins = ProgressKeeper.coins;
-		CustomizerScene.Tap(first);
+		SceneParts.Tap(s.hudCamera, first);
 		Assert.Equal(coins, ProgressKeeper.coins);
 		Assert.True(InputManager.allowInput);
 
 		GoogleIAB.approveNextPurchase();
-		CustomizerScene.Tap(first);
+		SceneParts.Tap(s.hudCamera, first);
 		Assert.Equal(coins + 5000, ProgressKeeper.coins);
 	}
 

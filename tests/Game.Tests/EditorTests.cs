@@ -22,8 +22,8 @@ public class EditorTests
 		root.SetActive(false);
 		LevelEditorAttachment editor = root.AddComponent<LevelEditorAttachment>();
 		editor.blockCollection = Resources.Load("Blocks/Arctic", typeof(BlockCollection)) as BlockCollection;
-		editor.characterPrefab = Prefab<Character>("Character");
-		editor.colliderPrefab = Prefab<BlockCollider>("BlockCollider");
+		editor.characterPrefab = SceneParts.Prefab<Character>(LevelReader.prefabsPath + "Character");
+		editor.colliderPrefab = SceneParts.Prefab<BlockCollider>(LevelReader.prefabsPath + "BlockCollider");
 		editor.startPoints = new byte[] { 2 };
 		editor.endPoints = new byte[] { 2 };
 
@@ -48,7 +48,7 @@ public class EditorTests
 		root.SetActive(true);
 		EngineHost.Frame();
 		Player player = typeof(LevelEditorAttachment).GetField("_player", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor) as Player;
-		GameScene.Press(new Vector3(10f, 10f, 0f), 1);
+		SceneParts.Press(new Vector3(10f, 10f, 0f), 1);
 		EngineHost.Frames(300);
 		Assert.True(player.alive);
 		Assert.InRange(player.transform.position.x, -20f, 0f);
@@ -92,11 +92,6 @@ public class EditorTests
 		List<Vector3> coins = new List<Vector3>();
 		tower.prefabs[0].recycler.OperateOnActiveObjects(delegate(RecycleableObject o) { coins.Add(o.transform.position); });
 		Assert.Equal(new Vector3[] { new Vector3(-30f, -12f, 0f) }, coins.ToArray());
-	}
-
-	static T Prefab<T>(string name) where T : Component
-	{
-		return (Resources.Load(LevelReader.prefabsPath + name) as GameObject).GetComponent<T>();
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ public class GameplayTests
 		Player p = s.player;
 		Assert.Equal(PlayerState.RUNNING, p.state);
 
-		GameScene.Press(right, 1);
+		SceneParts.Press(right, 1);
 		Assert.Equal(PlayerState.FALLING, p.state);
 		Assert.True(GameScene.RunUntil(() => p.grounded, 2f));
 		EngineHost.SetMouse(left, true);
@@ -71,7 +71,7 @@ public class GameplayTests
 		DieAll(p);
 		Assert.True(GameScene.RunUntil(() => s.continueScreen.continuePopup.shown, 3f));
 		Assert.Equal(0f, Time.timeScale);
-		s.Tap(GameScene.continuePlace);
+		SceneParts.Tap(s.hudCamera, GameScene.continuePlace);
 		Assert.True(GameScene.RunUntil(() => p.alive, 2f));
 		Assert.Equal(0, ProgressKeeper.continues);
 		Assert.Equal(5, GameState.penguinCount);
@@ -99,10 +99,10 @@ public class GameplayTests
 		ProgressKeeper.AddPowerBeaks(2);
 		GameScene s = GameScene.Build();
 		Assert.True(GameScene.RunUntil(Ready, 5f));
-		s.Tap(s.powerups.magnetButton.transform.position);
-		s.Tap(s.powerups.powerbeakButton.transform.position);
+		SceneParts.Tap(s.hudCamera, s.powerups.magnetButton.transform.position);
+		SceneParts.Tap(s.hudCamera, s.powerups.powerbeakButton.transform.position);
 		Enemy enemy = Enemy(-50f);
-		GameScene.Press(right, 1);
+		SceneParts.Press(right, 1);
 
 		Assert.Equal(0, ProgressKeeper.coinMagnets);
 		Assert.Equal(1, ProgressKeeper.powerBeaks);
@@ -122,28 +122,28 @@ public class GameplayTests
 		GameScene.Launch();
 		GameScene s = Start();
 		Player p = s.player;
-		s.Tap(GameScene.pauseButtonPlace);
+		SceneParts.Tap(s.hudCamera, GameScene.pauseButtonPlace);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(AudioListener.pause);
 		float x = p.transform.position.x;
 		EngineHost.Frames(30);
 		Assert.Equal(x, p.transform.position.x);
 
-		s.Tap(GameScene.pauseButtonPlace);
+		SceneParts.Tap(s.hudCamera, GameScene.pauseButtonPlace);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(AudioListener.pause);
 		EngineHost.Frames(2);
 		Assert.True(p.transform.position.x > x);
 
-		s.Tap(GameScene.pauseButtonPlace);
-		s.Tap(GameScene.restartPlace);
+		SceneParts.Tap(s.hudCamera, GameScene.pauseButtonPlace);
+		SceneParts.Tap(s.hudCamera, GameScene.restartPlace);
 		Assert.True(GameScene.RunUntil(() => s.setup == null, 3f));
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(1f, Time.timeScale);
 
 		s = Start();
-		s.Tap(GameScene.pauseButtonPlace);
-		s.Tap(GameScene.menuPlace);
+		SceneParts.Tap(s.hudCamera, GameScene.pauseButtonPlace);
+		SceneParts.Tap(s.hudCamera, GameScene.menuPlace);
 		Assert.True(GameScene.RunUntil(() => Application.loadedLevel == 1, 3f));
 	}
 
@@ -166,7 +166,7 @@ public class GameplayTests
 		Assert.True(Recorder.recording);
 		Assert.True(Recorder.paused);
 		Object.Destroy(block);
-		GameScene.Press(right, 1);
+		SceneParts.Press(right, 1);
 		Assert.False(Recorder.paused);
 		Assert.True(GameScene.RunUntil(() => GameState.towerFinished, 60f));
 		Assert.False(Recorder.recording);
@@ -214,7 +214,7 @@ public class GameplayTests
 		PlayerInput.controlScheme = ControlScheme.TAP;
 		GameScene s = GameScene.Build();
 		Assert.True(GameScene.RunUntil(Ready, 5f));
-		GameScene.Press(right, 1);
+		SceneParts.Press(right, 1);
 		return s;
 	}
 
@@ -231,7 +231,7 @@ public class GameplayTests
 		while (GameState.penguinCount > 0)
 		{
 			Assert.True(GameScene.RunUntil(() => p.alive && Ready(), 3f));
-			GameScene.Press(right, 1);
+			SceneParts.Press(right, 1);
 			Assert.True(GameScene.RunUntil(() => !p.alive, 2f));
 		}
 	}

@@ -43,18 +43,18 @@ public class MapScene
 		root.SetActive(false);
 		Transform r = root.transform;
 
-		Child(r, "input", Vector3.zero, 0).AddComponent<MenuInput>();
+		SceneParts.Child(r, "input", Vector3.zero, 0).AddComponent<MenuInput>();
 
 		// The HUD, above the map and out of its way, seen by an orthographic camera.
-		Transform hud = Child(r, "hud", new Vector3(0f, 100f, 0f), CollisionLayers.UI).transform;
-		s.hudCamera = Child(hud, "hudCamera", new Vector3(0f, 0f, -10f), CollisionLayers.UI).AddComponent<Camera>();
+		Transform hud = SceneParts.Child(r, "hud", new Vector3(0f, 100f, 0f)).transform;
+		s.hudCamera = SceneParts.Child(hud, "hudCamera", new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
 		s.hudCamera.orthographic = true;
 		s.hudCamera.orthographicSize = 5f;
 
 		// The map: a ground plane whose top is y = 0 and a camera 20 units above looking down.
-		s.mapCamera = Child(r, "mapCamera", new Vector3(0f, 20f, 0f), 0).AddComponent<Camera>();
+		s.mapCamera = SceneParts.Child(r, "mapCamera", new Vector3(0f, 20f, 0f), 0).AddComponent<Camera>();
 		s.mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		GameObject ground = Child(r, "ground", new Vector3(0f, -0.05f, 0f), 0);
+		GameObject ground = SceneParts.Child(r, "ground", new Vector3(0f, -0.05f, 0f), 0);
 		ground.AddComponent<BoxCollider>().size = new Vector3(400f, 0.1f, 400f);
 		UIMapScroll scroll = ground.AddComponent<UIMapScroll>();
 		scroll.mapCamera = s.mapCamera;
@@ -64,14 +64,14 @@ public class MapScene
 		scroll.maxBounds = scroll.minBounds;
 		scroll.worlds = new UIMapWorld[0];
 
-		UIWorldName worldName = Child(hud, "worldName", new Vector3(0f, 4f, 0f), CollisionLayers.UI).AddComponent<UIWorldName>();
+		UIWorldName worldName = SceneParts.Child(hud, "worldName", new Vector3(0f, 4f, 0f)).AddComponent<UIWorldName>();
 		worldName.scroll = scroll;
 		worldName.worldName = worldName.gameObject.AddComponent<tk2dTextMesh>();
-		worldName.nameParent = Child(worldName.transform, "name", Vector3.zero, CollisionLayers.UI).transform;
-		worldName.topBar = Child(worldName.transform, "top", Vector3.zero, CollisionLayers.UI).transform;
-		worldName.bottomBar = Child(worldName.transform, "bottom", Vector3.zero, CollisionLayers.UI).transform;
+		worldName.nameParent = SceneParts.Child(worldName.transform, "name", Vector3.zero).transform;
+		worldName.topBar = SceneParts.Child(worldName.transform, "top", Vector3.zero).transform;
+		worldName.bottomBar = SceneParts.Child(worldName.transform, "bottom", Vector3.zero).transform;
 
-		s.manager = Child(r, "manager", Vector3.zero, 0).AddComponent<UIMapManager>();
+		s.manager = SceneParts.Child(r, "manager", Vector3.zero, 0).AddComponent<UIMapManager>();
 		s.manager.scroll = scroll;
 		scroll.manager = s.manager;
 		s.manager.mapHudColliders = new Collider[0];
@@ -86,24 +86,24 @@ public class MapScene
 		GameObject artifact = EngineHost.CreatePrefab("artifact");
 		s.manager.artifact = artifact.AddComponent<Artifact>();
 		s.manager.artifact.pieces = new MeshFilter[0];
-		s.manager.artifact.finished = PrefabChild(artifact, "finished");
+		s.manager.artifact.finished = SceneParts.PrefabChild(artifact, "finished");
 		GameObject stars = EngineHost.CreatePrefab("stars");
 		s.manager.levelStars = stars.AddComponent<UILevelStars>();
 		s.manager.levelStars.completeStars = new GameObject[3];
 		s.manager.levelStars.incompleteStars = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
-			s.manager.levelStars.completeStars[i] = PrefabChild(stars, "complete" + i);
-			s.manager.levelStars.incompleteStars[i] = PrefabChild(stars, "incomplete" + i);
+			s.manager.levelStars.completeStars[i] = SceneParts.PrefabChild(stars, "complete" + i);
+			s.manager.levelStars.incompleteStars[i] = SceneParts.PrefabChild(stars, "incomplete" + i);
 		}
 		s.manager.levelStars.starParticles = Particles();
 
-		s.manager.labels = Child(hud, "labels", Vector3.zero, CollisionLayers.UI).AddComponent<UIMapLabelManager>();
+		s.manager.labels = SceneParts.Child(hud, "labels", Vector3.zero).AddComponent<UIMapLabelManager>();
 		s.manager.labels.labelPrefab = EngineHost.CreatePrefab("label").AddComponent<UIMapLabel>();
 		s.manager.labels.labelMaterialPrefab = _material;
 		s.manager.labels.artifactMaterialPrefab = _material;
 		s.manager.labels.hudCamera = s.hudCamera;
-		s.manager.markers = Child(r, "markers", Vector3.zero, 0).AddComponent<UIMapMarkerManager>();
+		s.manager.markers = SceneParts.Child(r, "markers", Vector3.zero, 0).AddComponent<UIMapMarkerManager>();
 		s.manager.markers.manager = s.manager;
 		s.manager.markers.marker = EngineHost.CreatePrefab("marker").AddComponent<UIMapMarker>();
 
@@ -112,8 +112,8 @@ public class MapScene
 		GameObject levelLabel = EngineHost.CreatePrefab("levelLabel");
 		UIMapLevelLabel ll = levelLabel.AddComponent<UIMapLevelLabel>();
 		ll.text = levelLabel.AddComponent<tk2dTextMesh>();
-		ll.incompleteBg = PrefabChild(levelLabel, "incomplete");
-		ll.completeBg = PrefabChild(levelLabel, "complete");
+		ll.incompleteBg = SceneParts.PrefabChild(levelLabel, "incomplete");
+		ll.completeBg = SceneParts.PrefabChild(levelLabel, "complete");
 		int towers = ProgressKeeper.worldRegistry[1].towers.Length;
 		s.levels = new UIMapLevel[towers];
 		for (int i = 0; i < towers; i++)
@@ -134,9 +134,9 @@ public class MapScene
 		s.gate.worldIndex = 1;
 		s.gate.artifacts = 7;
 		s.gate.unlock = s.gate.gameObject.AddComponent<AudioSource>();
-		s.gate.lockRenderer = Renderer<MeshRenderer>(Child(s.gate.transform, "lock", Vector3.zero, 0));
-		s.gate.shadowObject = Child(s.gate.transform, "shadow", Vector3.zero, 0);
-		s.gate.passedObject = Child(s.gate.transform, "passed", Vector3.zero, 0);
+		s.gate.lockRenderer = Renderer<MeshRenderer>(SceneParts.Child(s.gate.transform, "lock", Vector3.zero, 0));
+		s.gate.shadowObject = SceneParts.Child(s.gate.transform, "shadow", Vector3.zero, 0);
+		s.gate.passedObject = SceneParts.Child(s.gate.transform, "passed", Vector3.zero, 0);
 		s.gate.unlockedMaterial = _material;
 		s.gate.unlockParticles = Particles();
 
@@ -149,64 +149,59 @@ public class MapScene
 		bonusCollider.size = new Vector3(2f, 2f, 2f);
 
 		// The level menu and the buttons it shows, the play button tappable on the HUD.
-		GameObject lm = Child(hud, "levelMenu", Vector3.zero, CollisionLayers.UI);
+		GameObject lm = SceneParts.Child(hud, "levelMenu", Vector3.zero);
 		s.levelMenu = lm.AddComponent<UILevelMenu>();
 		Transform lmt = lm.transform;
-		s.levelMenu.closeButton = Widget<AnimateShownHidden>(lmt, "close", new Vector3(4f, 4f, 0f));
-		s.levelMenu.levelName = Text(lmt, "levelName", new Vector3(0f, 3f, 0f));
+		s.levelMenu.closeButton = SceneParts.Widget<AnimateShownHidden>(lmt, "close", new Vector3(4f, 4f, 0f));
+		s.levelMenu.levelName = SceneParts.TextWidget(lmt, "levelName", new Vector3(0f, 3f, 0f));
 		s.levelMenu.worldLabel = worldName;
-		s.levelMenu.objective = Child(lmt, "objective", Vector3.zero, CollisionLayers.UI).AddComponent<UIObjectiveDisplay>();
+		s.levelMenu.objective = SceneParts.Child(lmt, "objective", Vector3.zero).AddComponent<UIObjectiveDisplay>();
 		s.levelMenu.objective.missions = new UIMenuMission[0];
-		s.levelMenu.objective.gateText = Text(lmt, "gateText", new Vector3(0f, 1f, 0f));
-		s.levelMenu.challengeReward = Child(lmt, "reward", Vector3.zero, CollisionLayers.UI).AddComponent<UIChallengeReward>();
-		s.levelMenu.challengeReward.mannequinAnim = Widget<AnimateShownHidden>(lmt, "rewardPenguin", Vector3.zero);
-		s.levelMenu.challengeReward.rewardName = Text(lmt, "rewardName", Vector3.zero);
-		s.levelMenu.chests = Text(lmt, "chests", new Vector3(0f, 2f, 0f));
-		s.levelMenu.playButton = Text(lmt, "play", new Vector3(0f, -3f, 0f));
+		s.levelMenu.objective.gateText = SceneParts.TextWidget(lmt, "gateText", new Vector3(0f, 1f, 0f));
+		s.levelMenu.challengeReward = SceneParts.Child(lmt, "reward", Vector3.zero).AddComponent<UIChallengeReward>();
+		s.levelMenu.challengeReward.mannequinAnim = SceneParts.Widget<AnimateShownHidden>(lmt, "rewardPenguin", Vector3.zero);
+		s.levelMenu.challengeReward.rewardName = SceneParts.TextWidget(lmt, "rewardName", Vector3.zero);
+		s.levelMenu.chests = SceneParts.TextWidget(lmt, "chests", new Vector3(0f, 2f, 0f));
+		s.levelMenu.playButton = SceneParts.TextWidget(lmt, "play", new Vector3(0f, -3f, 0f));
 		Button(s.levelMenu.playButton.gameObject, lm, "OnPlayClicked");
-		s.levelMenu.gateRequirement = Text(lmt, "gateRequirement", new Vector3(0f, 0f, 0f));
-		s.levelMenu.magnifyingGlass = Widget<AnimateShownHidden>(lmt, "magnifier", Vector3.zero);
-		GameObject mask = Child(lmt, "mask", Vector3.zero, CollisionLayers.UI);
+		s.levelMenu.gateRequirement = SceneParts.TextWidget(lmt, "gateRequirement", new Vector3(0f, 0f, 0f));
+		s.levelMenu.magnifyingGlass = SceneParts.Widget<AnimateShownHidden>(lmt, "magnifier", Vector3.zero);
+		GameObject mask = SceneParts.Child(lmt, "mask", Vector3.zero);
 		s.levelMenu.mask = mask.AddComponent<AnimateShownHiddenFade>();
 		s.levelMenu.mask.materialRenderer = Renderer<MeshRenderer>(mask);
-		s.levelMenu.mask.showFunction = new SerializedGoKitEasing();
-		s.levelMenu.mask.hideFunction = new SerializedGoKitEasing();
-		s.levelMenu.customize = Widget<AnimateShownHidden>(lmt, "customize", Vector3.zero);
-		s.levelMenu.settings = Widget<AnimateShownHidden>(lmt, "settings", Vector3.zero);
-		s.levelMenu.friendsButton = Widget<AnimateShownHidden>(lmt, "friends", Vector3.zero);
-		s.levelMenu.friendsList = Widget<AnimateShownHidden>(lmt, "friendsList", Vector3.zero);
-		s.levelMenu.exit = Widget<AnimateShownHidden>(lmt, "exit", Vector3.zero);
+		s.levelMenu.customize = SceneParts.Widget<AnimateShownHidden>(lmt, "customize", Vector3.zero);
+		s.levelMenu.settings = SceneParts.Widget<AnimateShownHidden>(lmt, "settings", Vector3.zero);
+		s.levelMenu.friendsButton = SceneParts.Widget<AnimateShownHidden>(lmt, "friends", Vector3.zero);
+		s.levelMenu.friendsList = SceneParts.Widget<AnimateShownHidden>(lmt, "friendsList", Vector3.zero);
+		s.levelMenu.exit = SceneParts.Widget<AnimateShownHidden>(lmt, "exit", Vector3.zero);
 
-		UIIAPBlocker blocker = Child(hud, "iapBlocker", Vector3.zero, CollisionLayers.UI).AddComponent<UIIAPBlocker>();
-		blocker.blocker = Widget<AnimateShownHidden>(blocker.transform, "blocker", Vector3.zero);
+		UIIAPBlocker blocker = SceneParts.Child(hud, "iapBlocker", Vector3.zero).AddComponent<UIIAPBlocker>();
+		blocker.blocker = SceneParts.Widget<AnimateShownHidden>(blocker.transform, "blocker", Vector3.zero);
 
-		GameObject bribe = Child(hud, "reviewBribe", Vector3.zero, CollisionLayers.UI);
+		GameObject bribe = SceneParts.Child(hud, "reviewBribe", Vector3.zero);
 		s.reviewBribe = bribe.AddComponent<UIReviewBribe>();
-		s.reviewBribe.bribeWindow = Widget<AnimateShownHidden>(bribe.transform, "bribe", Vector3.zero);
-		s.reviewBribe.reviewWindow = Widget<AnimateShownHidden>(bribe.transform, "review", Vector3.zero);
-		s.reviewBribe.feedbackWindow = Widget<AnimateShownHidden>(bribe.transform, "feedback", Vector3.zero);
-		s.reviewBribe.clothingImage = Renderer<UIClothingImage>(Child(bribe.transform, "hat", Vector3.zero, CollisionLayers.UI));
-		GameObject bribeBackground = Child(bribe.transform, "background", Vector3.zero, CollisionLayers.UI);
-		s.reviewBribe.background = bribeBackground.AddComponent<AnimateShownHiddenColor>();
-		s.reviewBribe.background.materialRenderer = Renderer<MeshRenderer>(bribeBackground);
-		s.reviewBribe.background.showFunction = new SerializedGoKitEasing();
-		s.reviewBribe.background.hideFunction = new SerializedGoKitEasing();
+		s.reviewBribe.bribeWindow = SceneParts.Widget<AnimateShownHidden>(bribe.transform, "bribe", Vector3.zero);
+		s.reviewBribe.reviewWindow = SceneParts.Widget<AnimateShownHidden>(bribe.transform, "review", Vector3.zero);
+		s.reviewBribe.feedbackWindow = SceneParts.Widget<AnimateShownHidden>(bribe.transform, "feedback", Vector3.zero);
+		s.reviewBribe.clothingImage = Renderer<UIClothingImage>(SceneParts.Child(bribe.transform, "hat", Vector3.zero));
+		s.reviewBribe.background = SceneParts.Tint(bribe.transform, "background");
+		s.reviewBribe.background.materialRenderer.sharedMaterial = _material;
 
-		s.map = Child(r, "map", Vector3.zero, 0).AddComponent<MapMenu>();
+		s.map = SceneParts.Child(r, "map", Vector3.zero, 0).AddComponent<MapMenu>();
 		s.map.mapCamera = s.mapCamera;
 		s.map.hudCamera = s.hudCamera;
 		s.map.worldName = worldName;
 		s.map.background = s.map.gameObject.AddComponent<Animation>();
 		s.map.reviewBribe = s.reviewBribe;
 
-		LooneyTunes iris = Child(hud, "iris", Vector3.zero, CollisionLayers.UI).AddComponent<LooneyTunes>();
+		LooneyTunes iris = SceneParts.Child(hud, "iris", Vector3.zero).AddComponent<LooneyTunes>();
 		iris.irisCamera = s.hudCamera;
 
-		s.menu = Child(r, "mainMenu", Vector3.zero, 0).AddComponent<_TEMP_MainMenu>();
+		s.menu = SceneParts.Child(r, "mainMenu", Vector3.zero, 0).AddComponent<_TEMP_MainMenu>();
 		s.menu.hudCamera = s.hudCamera;
 		s.menu.map = s.map;
 		s.menu.manager = s.manager;
-		s.menu.options = Child(r, "options", Vector3.zero, 0).AddComponent<UIOptionsMenu>();
+		s.menu.options = SceneParts.Child(r, "options", Vector3.zero, 0).AddComponent<UIOptionsMenu>();
 		s.menu.music = s.menu.gameObject.AddComponent<AudioSource>();
 
 		root.SetActive(true);
@@ -214,34 +209,9 @@ public class MapScene
 		return s;
 	}
 
-	/// <summary>
-	/// A press and a release (one frame each, then one more) of touch 0 where the camera sees the
-	/// world point.
-	/// </summary>
-	public static void Tap(Camera camera, Vector3 world)
-	{
-		Vector3 v = camera.WorldToViewportPoint(world);
-		Vector2 screen = new Vector2(v.x * Screen.width, v.y * Screen.height);
-		EngineHost.SetTouches(Touch(screen, TouchPhase.Began));
-		EngineHost.Frame();
-		EngineHost.SetTouches(Touch(screen, TouchPhase.Ended));
-		EngineHost.Frame();
-		EngineHost.SetTouches();
-		EngineHost.Frame();
-	}
-
-	static Touch Touch(Vector2 position, TouchPhase phase)
-	{
-		Touch t = new Touch();
-		t.fingerId = 0;
-		t.position = position;
-		t.phase = phase;
-		return t;
-	}
-
 	static T Element<T>(Transform parent, UIMapManager manager, Vector3 position, UIMapElement from) where T : UIMapElement
 	{
-		T e = Child(parent, typeof(T).Name, position, 0).AddComponent<T>();
+		T e = SceneParts.Child(parent, typeof(T).Name, position, 0).AddComponent<T>();
 		e.manager = manager;
 		e.connections = new MapConnection[0];
 		if (from != null)
@@ -263,21 +233,6 @@ public class MapScene
 		click.message = message;
 	}
 
-	static T Widget<T>(Transform parent, string name, Vector3 position) where T : AnimateShownHidden
-	{
-		T w = Child(parent, name, position, CollisionLayers.UI).AddComponent<T>();
-		w.showFunction = new SerializedGoKitEasing();
-		w.hideFunction = new SerializedGoKitEasing();
-		return w;
-	}
-
-	static AnimateShownHiddenText Text(Transform parent, string name, Vector3 position)
-	{
-		AnimateShownHiddenText t = Widget<AnimateShownHiddenText>(parent, name, position);
-		t.textMesh = t.gameObject.AddComponent<tk2dTextMesh>();
-		return t;
-	}
-
 	static T Renderer<T>(GameObject go) where T : Component
 	{
 		if (go.GetComponent<Renderer>() == null)
@@ -290,21 +245,5 @@ public class MapScene
 	static ParticleSystem Particles()
 	{
 		return EngineHost.CreatePrefab("particles").AddComponent<ParticleSystem>();
-	}
-
-	static GameObject Child(Transform parent, string name, Vector3 localPosition, int layer)
-	{
-		GameObject go = new GameObject(name);
-		go.layer = layer;
-		go.transform.parent = parent;
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
-	static GameObject PrefabChild(GameObject prefab, string name)
-	{
-		GameObject go = EngineHost.CreatePrefab(name);
-		go.transform.parent = prefab.transform;
-		return go;
 	}
 }

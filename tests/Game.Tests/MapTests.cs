@@ -26,11 +26,11 @@ public class MapTests
 		Assert.True(saved.GetBool(world[1].name + TowerData.unlockedKey));
 		Assert.True(saved.GetBool(world[0].name + TowerData.artifactCompleteKey));
 
-		MapScene.Tap(scene.mapCamera, scene.levels[1].transform.position);
+		SceneParts.Tap(scene.mapCamera, scene.levels[1].transform.position);
 		Assert.Same(world[1], GameState.currentTower);
 		Assert.True(scene.levelMenu.playButton.shown);
 
-		MapScene.Tap(scene.hudCamera, scene.levelMenu.playButton.transform.position);
+		SceneParts.Tap(scene.hudCamera, scene.levelMenu.playButton.transform.position);
 		EngineHost.Frames(90);
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Same(world, GameState.currentWorld);
@@ -44,7 +44,7 @@ public class MapTests
 		// Reached: the gate's unlock animation saved status 1.
 		Assert.Equal(1, ProgressKeeper.GetGateStatus("gate_0"));
 
-		MapScene.Tap(scene.mapCamera, scene.gate.transform.position);
+		SceneParts.Tap(scene.mapCamera, scene.gate.transform.position);
 		Assert.Equal("6/7", scene.levelMenu.gateRequirement.textMesh.text);
 		Assert.False(scene.levelMenu.playButton.shown);
 
@@ -68,10 +68,10 @@ public class MapTests
 		// The seventh artifact: tower 0's, all its pieces collected.
 		MapScene scene = LoadWithGateReached(true);
 
-		MapScene.Tap(scene.mapCamera, scene.gate.transform.position);
+		SceneParts.Tap(scene.mapCamera, scene.gate.transform.position);
 		Assert.Equal("7/7", scene.levelMenu.gateRequirement.textMesh.text);
 		Assert.Equal("open gate", scene.levelMenu.playButton.textMesh.text);
-		MapScene.Tap(scene.hudCamera, scene.levelMenu.playButton.transform.position);
+		SceneParts.Tap(scene.hudCamera, scene.levelMenu.playButton.transform.position);
 		EngineHost.Frames(30);
 		Assert.True(scene.gate.passed);
 		Assert.Equal(2, ProgressKeeper.GetGateStatus("gate_0"));
@@ -86,7 +86,7 @@ public class MapTests
 		Pass(world[0]);
 		MapScene scene = MapScene.Load();
 
-		MapScene.Tap(scene.mapCamera, scene.bonus.transform.position);
+		SceneParts.Tap(scene.mapCamera, scene.bonus.transform.position);
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Same(world, GameState.currentWorld);
 		Assert.Null(GameState.currentTower);

@@ -28,8 +28,8 @@ public class PenguinTests
 		MapMenu map = EngineHost.CreatePrefab("MapMenu").AddComponent<MapMenu>();
 		map.unlock = EngineHost.CreatePrefab("UIPenguinUnlock").AddComponent<UIPenguinUnlock>();
 		map.unlock.penguinName = new GameObject("name").AddComponent<tk2dTextMesh>();
-		map.unlock.window = SceneParts.Panel<AnimateShownHidden>("window");
-		map.unlock.background = SceneParts.Tint("background");
+		map.unlock.window = SceneParts.Widget<AnimateShownHidden>(null, "window", Vector3.zero);
+		map.unlock.background = SceneParts.Tint(null, "background");
 		map.CheckUnlockedPenguins();
 
 		PenguinCustomizationInfo announced = ProgressKeeper.wardrobe.outfits[5];

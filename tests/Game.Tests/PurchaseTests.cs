@@ -66,12 +66,9 @@ public class PurchaseTests
 	/// </summary>
 	public static UIIAPBlocker CreateBlocker()
 	{
-		GameObject cover = new GameObject("Blocker");
-		AnimateShownHidden anim = cover.AddComponent<AnimateShownHidden>();
-		anim.showFunction = new SerializedGoKitEasing();
-		anim.hideFunction = new SerializedGoKitEasing();
+		AnimateShownHidden cover = new GameObject("Blocker").AddComponent<AnimateShownHidden>();
 		UIIAPBlocker blocker = new GameObject("UIIAPBlocker").AddComponent<UIIAPBlocker>();
-		blocker.blocker = anim;
+		blocker.blocker = cover;
 		return blocker;
 	}
 }

@@ -92,16 +92,8 @@ public class RewardTests
 		prefab.AddComponent<BoxCollider>();
 		prefab.AddComponent<Rigidbody>();
 		EndOfLevelChest chestPrefab = prefab.AddComponent<EndOfLevelChest>();
-		chestPrefab.box = EngineHost.CreatePrefab("Box").transform;
-		chestPrefab.lid = EngineHost.CreatePrefab("Lid").transform;
-		chestPrefab.box.parent = prefab.transform;
-		chestPrefab.lid.parent = prefab.transform;
-
-		GameObject count = new GameObject("ChestCount");
-		AnimateShownHiddenText display = count.AddComponent<AnimateShownHiddenText>();
-		display.showFunction = new SerializedGoKitEasing();
-		display.hideFunction = new SerializedGoKitEasing();
-		display.textMesh = count.AddComponent<tk2dTextMesh>();
+		chestPrefab.box = SceneParts.PrefabChild(prefab, "Box").transform;
+		chestPrefab.lid = SceneParts.PrefabChild(prefab, "Lid").transform;
 
 		GameObject bankObject = new GameObject("UIChestBank");
 		bankObject.SetActive(false);
@@ -110,7 +102,7 @@ public class RewardTests
 		bank.bankTarget = new GameObject("BankIcon").transform;
 		bank.dropArea = area;
 		bank.chestPrefab = chestPrefab;
-		bank.display = display;
+		bank.display = SceneParts.TextWidget(null, "ChestCount", Vector3.zero);
 		bankObject.SetActive(true);
 		return bank;
 	}

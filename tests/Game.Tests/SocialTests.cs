@@ -170,8 +170,6 @@ public class SocialTests
 		tabsObject.SetActive(false);
 		UISocialTabs tabs = tabsObject.AddComponent<UISocialTabs>();
 		tabs.panel = tabsObject.AddComponent<AnimateShownHidden>();
-		tabs.panel.showFunction = new SerializedGoKitEasing();
-		tabs.panel.hideFunction = new SerializedGoKitEasing();
 		tabs.tabs = new GameObject[2];
 		tabs.names = new tk2dTextMesh[2];
 		tabs.pictures = new MeshRenderer[2];

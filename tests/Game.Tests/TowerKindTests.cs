@@ -23,7 +23,7 @@ public class TowerKindTests
 
 		// An obstacle in the way kills the one penguin; it comes back at the start all the same.
 		Assert.True(GameScene.RunUntil(delegate { return PlayerInput.allowPlayerInput; }, 10f));
-		GameScene.Press(anyPress, 1);
+		SceneParts.Press(anyPress, 1);
 		GameObject spike = new GameObject("spike");
 		spike.layer = CollisionLayers.Obstacle;
 		spike.AddComponent<BoxCollider>();
@@ -34,7 +34,7 @@ public class TowerKindTests
 		Assert.Equal(1, GameState.penguinCount);
 		Assert.Equal(1, GameState.deathCount);
 
-		GameScene.Press(anyPress, 1);
+		SceneParts.Press(anyPress, 1);
 		Assert.True(GameScene.RunUntil(delegate { return UIChallengeEnd.instance.panel.shown; }, 40f));
 		Assert.Equal(1, reward.hat.owned);
 		Assert.Equal(1, reward.torso.owned);
@@ -60,7 +60,7 @@ public class TowerKindTests
 		GameScene.Build();
 
 		Assert.True(GameScene.RunUntil(delegate { return PlayerInput.allowPlayerInput; }, 10f));
-		GameScene.Press(anyPress, 1);
+		SceneParts.Press(anyPress, 1);
 		Assert.True(GameScene.RunUntil(delegate { return GameState.towerFinished; }, 40f));
 		Assert.Equal(ChallengeStatus.COMPLETED, challenge.status);
 		Assert.True(GameScene.RunUntil(delegate { return Application.loadedLevel == 1; }, 40f));
@@ -91,7 +91,7 @@ public class TowerKindTests
 		Assert.Equal("Swipe up to jump!", messages.text.text);
 		Dismiss(s, messages);
 		Assert.True(GameScene.RunUntil(delegate { return PlayerInput.allowPlayerInput; }, 5f));
-		GameScene.Press(anyPress, 1);
+		SceneParts.Press(anyPress, 1);
 		Assert.True(GameScene.RunUntil(delegate { return swipeUp.shown; }, 3f));
 
 		// Level 1 stops on its sign's message.
@@ -100,7 +100,7 @@ public class TowerKindTests
 		Assert.Equal(1, GameState.index);
 		Dismiss(s, messages);
 		Assert.True(GameScene.RunUntil(delegate { return PlayerInput.allowPlayerInput; }, 5f));
-		GameScene.Press(anyPress, 1);
+		SceneParts.Press(anyPress, 1);
 		Assert.True(GameScene.RunUntil(delegate { return Application.loadedLevel == 1; }, 20f));
 		Assert.True(tower.tutorialComplete);
 	}
@@ -125,7 +125,7 @@ public class TowerKindTests
 		Assert.True(InputManager.allowInput);
 		Assert.Equal(speed + 0.02f, Player.moveSpeedScale, 3);
 
-		GameScene.Press(anyPress, 1);
+		SceneParts.Press(anyPress, 1);
 		EngineHost.Frames(60);
 		Assert.Equal(new Vector3(0f, -5f, 0f), s.player.transform.position);
 		Assert.Equal(PlayerState.WAITING, s.player.state);
@@ -144,7 +144,7 @@ public class TowerKindTests
 		UIMessageButton b = button.AddComponent<UIMessageButton>();
 		b.target = messages.gameObject;
 		b.message = "Dismiss";
-		s.Tap(button.transform.position);
+		SceneParts.Tap(s.hudCamera, button.transform.position);
 		Object.Destroy(button);
 	}
 }
