@@ -3,24 +3,26 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J18: banked artifact pieces collect into the tower's artifact and complete it.
+/// J18: the pieces that Arctic_0 ships are collected by playing it and counted on the tower; banked
+/// pieces collect into the tower's artifact and complete it.
 /// </summary>
 public class ArtifactTests
 {
 	[Fact]
-	public void BankedPiecesCollectIntoTheTowersArtifactAndCompleteIt()
+	public void PlayedAndBankedPiecesCollectIntoTheTowersArtifactAndCompleteIt()
 	{
-		TestEngine.Fresh();
-		ProgressTests.StartProgress();
-		GoKitLite.init();
-		GameState.currentWorld = ProgressKeeper.worldRegistry[1];
-		TowerData tower = GameState.currentWorld[0];
-		GameState.currentTower = tower;
-		UIArtifactBank bank = new GameObject("UIArtifactBank").AddComponent<UIArtifactBank>();
-		bank.display = SceneParts.TextWidget(null, "display", Vector3.zero);
-
+		GameScene.Launch();
+		GameScene s = GameplayTests.Start();
+		TowerData tower = GameState.currentTower;
 		List<string> ids = new List<string>(tower.artifacts.Keys);
-		for (int i = 0; i < ids.Count; i++)
+		Assert.True(GameScene.RunUntil(() => GameState.index == 1, 15f));
+		Assert.True(GameScene.RunUntil(() => tower.collectedArtifactPieces == 4, 2f));
+		Assert.True(tower.GetArtifactPieceCollected(ids[0]));
+		Assert.False(tower.GetArtifactPieceCollected(ids[4]));
+		Assert.True(s.player.alive);
+
+		UIArtifactBank bank = UIArtifactBank.instance;
+		for (int i = 4; i < ids.Count; i++)
 		{
 			ArtifactPiece piece = EngineHost.CreatePrefab("piece").AddComponent<ArtifactPiece>();
 			piece.SetId(ids[i]);

@@ -137,7 +137,7 @@ public class EditorTests
 		Directory.CreateDirectory(Path.Combine(folder, LevelReader.towersPath));
 		LevelCompiler.CompileLevels(folder);
 		string[] shipped = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", LevelReader.towersPath), "*.bytes");
-		Assert.Equal(3, shipped.Length);
+		Assert.Equal(9, shipped.Length);
 		foreach (string file in shipped)
 			Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(folder, LevelReader.towersPath, Path.GetFileName(file))));
 	}

@@ -71,7 +71,9 @@ public class GameScene
 		LooneyTunes iris = SceneParts.Child(r, "iris", Vector3.zero).AddComponent<LooneyTunes>();
 		iris.irisCamera = s.hudCamera;
 		SceneParts.Child(r, "input", Vector3.zero).AddComponent<PlayerInput>();
-		SceneParts.Child(r, "finder", Vector3.zero).AddComponent<UIArtifactFinder>().hudCamera = s.hudCamera;
+		UIArtifactFinder finder = SceneParts.Child(r, "finder", Vector3.zero).AddComponent<UIArtifactFinder>();
+		finder.hudCamera = s.hudCamera;
+		finder.pointerPrefab = EngineHost.CreatePrefab("pointer").transform;
 
 		// The HUD's widgets animate in real time: the pause menu and the continue screen show while
 		// the time scale is 0.

@@ -1,11 +1,12 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// J3, J4, J5, J9, J24: a run in scene 2 on the normal tower Arctic_0 (two playable levels and the
-/// finish; level 0 holds six coins, the letter and a chest, level 1 three coins), driven by the
-/// mouse under the TAP control scheme: a press on the right half jumps, one held on the left half
-/// ducks.
+/// finish; level 0 holds six coins, the letter, a chest and four artifact pieces, level 1 three
+/// coins, four pieces and a door above the run), driven by the mouse under the TAP control scheme:
+/// a press on the right half jumps, one held on the left half ducks.
 /// </summary>
 public class GameplayTests
 {
@@ -52,6 +53,53 @@ public class GameplayTests
 		Assert.Equal(9, tower.highCoins);
 		Assert.Equal(0, tower.lowDeaths);
 		Assert.True(tower.GetTreasureChestOpened(chestId));
+	}
+
+	/// <summary>
+	/// Every tower of the registry loads as the manager loads it (LoadedTower, then a LoadedLevel
+	/// per level name), and the chests, doors and artifact pieces its data lists stand in its levels.
+	/// </summary>
+	[Fact]
+	public void EveryTowerOfTheRegistryLoadsWithTheObjectsItsDataLists()
+	{
+		TestEngine.Fresh();
+		ProgressTests.StartProgress();
+		new GameObject("Main Camera").AddComponent<Camera>();
+		foreach (WorldData world in ProgressKeeper.worldRegistry.worlds)
+		{
+			GameState.currentWorld = world;
+			LevelReader.LoadBlocks();
+			foreach (TowerData tower in world.towers)
+			{
+				GameState.currentTower = tower;
+				LevelReader.LoadCurrentTower();
+				LoadedTower loaded = LevelReader.currentTower;
+				Assert.Equal(tower.levelNames.Length, loaded.levelCount);
+				Material material = new Material(Shader.Find("Unlit/Texture"));
+				for (int i = 0; i < loaded.levelCount; i++)
+				{
+					new LoadedLevel(material, material).LoadFromData(loaded.levelData[i], Matrix4x4.identity, loaded.prefabs, i);
+				}
+				List<string> ids = new List<string>();
+				foreach (SaveableObject prefab in loaded.prefabs)
+				{
+					prefab.recycler.OperateOnActiveObjects(delegate(RecycleableObject o)
+					{
+						ArtifactPiece piece = o as ArtifactPiece;
+						TreasureChest chest = o as TreasureChest;
+						UnlockableObject door = o as UnlockableObject;
+						ids.Add(piece != null ? piece.id : chest != null ? chest.id : door != null ? door.id : null);
+					});
+				}
+				List<string> listed = new List<string>(tower.chests.Keys);
+				listed.AddRange(tower.doors.Keys);
+				listed.AddRange(tower.artifacts.Keys);
+				ids.RemoveAll(delegate(string id) { return id == null; });
+				ids.Sort();
+				listed.Sort();
+				Assert.Equal(listed, ids);
+			}
+		}
 	}
 
 	[Fact]
@@ -209,7 +257,7 @@ public class GameplayTests
 	/// Scene 2 built for the current tower under the TAP scheme, and the run started with a press
 	/// once the play prompt allows it.
 	/// </summary>
-	static GameScene Start()
+	internal static GameScene Start()
 	{
 		PlayerInput.controlScheme = ControlScheme.TAP;
 		GameScene s = GameScene.Build();
