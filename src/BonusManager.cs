@@ -38,8 +38,6 @@ public class BonusManager : ManagerBase
 
 		_cameraFollow.height = 6f;
 		_cameraFollow.playerCenter = .5f;
-		
-		PlayerInput.allowPlayerInput = true;
 
 
 		
@@ -117,6 +115,7 @@ public class BonusManager : ManagerBase
 		LoadedBonus tmp = _currentBonus;
 		_currentBonus = _nextBonus;
 		_nextBonus = tmp;
+		PlaceCollision();
 	}
 
 	protected void PlaceCollision()
@@ -171,5 +170,6 @@ public class BonusManager : ManagerBase
     }
 	protected void StartGame()
 	{
+		PlayerInput.allowPlayerInput = true;
 	}
 }

@@ -78,8 +78,13 @@ public class MapTests
 		Assert.True(InputManager.allowInput);
 	}
 
+	/// <summary>
+	/// The bonus element loads scene 2 with its world and no tower, so ManagerSetup runs the bonus
+	/// level: after the intro a press starts the penguin, which runs on along the band, laid a
+	/// piece ahead at each section's end (the fourth piece ends at x 70), ever faster.
+	/// </summary>
 	[Fact]
-	public void TheBonusElementLoadsTheGameWithItsWorldAndNoTower()
+	public void TheBonusElementStartsTheBonusLevelWhosePenguinRunsAlongItsBandEverFaster()
 	{
 		FreshInstall.Launch();
 		WorldData world = ProgressKeeper.worldRegistry[1];
@@ -90,6 +95,16 @@ public class MapTests
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Same(world, GameState.currentWorld);
 		Assert.Null(GameState.currentTower);
+		GameScene s = GameScene.Build();
+		Assert.IsType<BonusManager>(ManagerBase.instance);
+
+		Assert.True(GameScene.RunUntil(delegate { return PlayerInput.allowPlayerInput; }, 5f));
+		float speed = Player.moveSpeedScale;
+		SceneParts.Press(new Vector3(900f, 320f, 0f), 1);
+		Assert.True(GameScene.RunUntil(delegate { return s.player.transform.position.x > 75f; }, 20f));
+		Assert.True(s.player.alive);
+		Assert.Equal(-5f, s.player.transform.position.y, 3);
+		Assert.True(Player.moveSpeedScale > speed);
 	}
 
 	[Fact]

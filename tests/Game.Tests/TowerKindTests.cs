@@ -106,30 +106,24 @@ public class TowerKindTests
 	}
 
 	/// <summary>
-	/// The bonus level is unfinished: from ManagerSetup with no tower it lays its first two
-	/// pieces of the band (to x = 14), revives outfit 0 at (0, -5) and raises the speed scale each
-	/// frame; the intro zoom gives input back, but IntroGame also locked the player's input and the
-	/// empty StartGame never frees it, so a press does not start the run.
+	/// The bonus level's end: an obstacle on the band kills the running penguin, and three seconds
+	/// later the game goes back to scene 0.
 	/// </summary>
 	[Fact]
-	public void BonusLevelSetsUpItsBandAndPenguinAndGoesNoFurtherThanTheWaitingPenguin()
+	public void BonusLevelGoesBackToSceneZeroWhenThePenguinDies()
 	{
 		GameScene.Launch();
 		GameState.currentTower = null;
 		GameScene s = GameScene.Build();
-		Assert.IsType<BonusManager>(ManagerBase.instance);
-		Assert.Equal(0f, GameState.levelStart);
-		Assert.Equal(14f, GameState.levelEnd);
-		float speed = Player.moveSpeedScale;
-		EngineHost.Frames(120);
-		Assert.True(InputManager.allowInput);
-		Assert.Equal(speed + 0.02f, Player.moveSpeedScale, 3);
-
+		Assert.True(GameScene.RunUntil(delegate { return PlayerInput.allowPlayerInput; }, 5f));
 		SceneParts.Press(anyPress, 1);
-		EngineHost.Frames(60);
-		Assert.Equal(new Vector3(0f, -5f, 0f), s.player.transform.position);
-		Assert.Equal(PlayerState.WAITING, s.player.state);
+		GameObject spike = new GameObject("spike");
+		spike.layer = CollisionLayers.Obstacle;
+		spike.AddComponent<BoxCollider>();
+		spike.transform.position = s.player.transform.position + new Vector3(5f, 0.5f, 0f);
+		Assert.True(GameScene.RunUntil(delegate { return !s.player.alive; }, 2f));
 		Assert.Equal(2, Application.loadedLevel);
+		Assert.True(GameScene.RunUntil(delegate { return Application.loadedLevel == 0; }, 4f));
 	}
 
 	/// <summary>
