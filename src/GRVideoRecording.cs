@@ -1,15 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Records gameplay video while the player has recording switched on. No recording plug-in ships
-/// with this build, so recordingSupported is false: the toggle and the recording state are kept,
-/// but nothing is captured and there is no recording to view.
+/// Records gameplay video through the Kamcord SDK while the player has recording switched on.
 /// </summary>
 public class GRVideoRecording
 {
 	protected static bool _initialized = false;
-	protected static bool _recording = false;
-	protected static bool _paused = false;
 
 	/// <summary>
 	/// The player's toggle (UIRecordButton). Recording only starts when this is on.
@@ -22,7 +18,7 @@ public class GRVideoRecording
 	/// </summary>
 	public static bool recordingSupported
 	{
-		get{ return false; }
+		get{ return Kamcord.IsEnabled(); }
 	}
 
 	public static void Initialize()
@@ -33,8 +29,6 @@ public class GRVideoRecording
 		}
 		
 		_initialized = true;
-		_recording = false;
-		_paused = false;
 	}
 
 	/// <summary>
@@ -47,28 +41,27 @@ public class GRVideoRecording
 			return;
 		}
 		
-		_recording = true;
-		_paused = false;
+		Kamcord.StartRecording();
 	}
 
 	public static void PauseRecording()
 	{
-		if (!_recording)
+		if (!Kamcord.IsRecording())
 		{
 			return;
 		}
 		
-		_paused = true;
+		Kamcord.Pause();
 	}
 
 	public static void ResumeRecording()
 	{
-		if (!_recording)
+		if (!Kamcord.IsPaused())
 		{
 			return;
 		}
 		
-		_paused = false;
+		Kamcord.Resume();
 	}
 
 	/// <summary>
@@ -76,21 +69,19 @@ public class GRVideoRecording
 	/// </summary>
 	public static void StopRecording()
 	{
-		_recording = false;
-		_paused = false;
+		Kamcord.StopRecording();
 	}
 
 	/// <summary>
-	/// Opens the player for the last finished recording. Nothing was recorded here, so there is
-	/// nothing to show.
+	/// Opens the player for the last finished recording.
 	/// </summary>
 	public static void ViewLastRecording()
 	{
-		if (!recordingSupported || _recording)
+		if (!recordingSupported || Kamcord.IsRecording())
 		{
 			return;
 		}
 		
-		Debug.Log("GRVideoRecording: no recording to view");
+		Kamcord.ShowView();
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -148,32 +149,42 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void RecordingIsOffWhereUnsupportedAndFollowsTheRunWhereItRuns()
+	public void ARunIsRecordedOnlyWithTheButtonOnPausesWhileThePenguinIsDownAndIsReplayed()
 	{
 		GameScene.Launch();
-		GRVideoRecording.record = true;
 		ProgressKeeper.worldRegistry[1][3].SetDeaths(0);
-		Assert.True(ProgressKeeper.recordingUnlocked);
+		RecordButton();
 		GameScene s = Start();
-		Assert.False(Recorder.recording);
-		Assert.False(RecordButton().gameObject.activeSelf);
+		Assert.False(Kamcord.IsRecording());
 
-		// A device that records: the run's start began a recording.
-		Recorder.recording = true;
+		SceneParts.Tap(s.hudCamera, GameScene.pauseButtonPlace);
+		SceneParts.Tap(s.hudCamera, GameScene.restartPlace);
+		Assert.True(GameScene.RunUntil(() => s.setup == null, 3f));
+		RecordButton().SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		s = Start();
+		Assert.True(Kamcord.IsRecording());
 		Player p = s.player;
 		GameObject block = Block(CollisionLayers.Obstacle, -55f);
 		Assert.True(GameScene.RunUntil(() => p.alive && p.state == PlayerState.WAITING, 3f));
-		Assert.True(Recorder.recording);
-		Assert.True(Recorder.paused);
+		Assert.True(Kamcord.IsPaused());
 		Object.Destroy(block);
 		SceneParts.Press(right, 1);
-		Assert.False(Recorder.paused);
+		Assert.False(Kamcord.IsPaused());
 		Assert.True(GameScene.RunUntil(() => GameState.towerFinished, 60f));
-		Assert.False(Recorder.recording);
+		Assert.False(Kamcord.IsRecording());
+
+		List<string> log = new List<string>();
+		Application.RegisterLogCallback(delegate(string message, string stackTrace, LogType type)
+		{
+			log.Add(message);
+		});
+		s.ui.ViewReplay();
+		Assert.Contains(log, delegate(string m) { return m.Contains("share view for recording 1"); });
 	}
 
 	/// <summary>
-	/// The switch the player turns recording on with, after its first frame.
+	/// The switch the player turns recording on with, after its first frame: shown, as tower [1][3]
+	/// is passed, and off until clicked.
 	/// </summary>
 	static UIRecordButton RecordButton()
 	{
@@ -184,25 +195,9 @@ public class GameplayTests
 		b.recordingText = new GameObject("recording");
 		go.SetActive(true);
 		EngineHost.Frame();
-		Assert.True(b.selected);
+		Assert.True(go.activeSelf);
+		Assert.False(b.selected);
 		return b;
-	}
-
-	/// <summary>
-	/// The recorder's state, which GRVideoRecording keeps to itself.
-	/// </summary>
-	class Recorder : GRVideoRecording
-	{
-		public static bool recording
-		{
-			get { return _recording; }
-			set { _recording = value; }
-		}
-
-		public static bool paused
-		{
-			get { return _paused; }
-		}
 	}
 
 	/// <summary>
