@@ -135,6 +135,12 @@ public class ProgressKeeper : MonoBehaviour
 		protected set;
 	}
 
+	public static StatCollector statCollector
+	{
+		get;
+		protected set;
+	}
+
 	public static DateTime startTime
 	{
 		get;
@@ -412,6 +418,7 @@ public class ProgressKeeper : MonoBehaviour
 		ProgressKeeper.worldRegistry.SaveProgress(saveFiles);
 		ProgressKeeper.wardrobe.SaveProgress(saveFiles);
 		ProgressKeeper.clothingStore.SaveProgress(saveFiles);
+		ProgressKeeper.statCollector.SaveProgress();
 		ProgressKeeper.SaveData();
 		if (saveFiles)
 		{
@@ -430,6 +437,9 @@ public class ProgressKeeper : MonoBehaviour
 		bool flag = ObfuscatedPrefs.GetString(ProgressKeeper.versionKey, "none") != "none";
 		ProgressKeeper.penguinNames = PenguinNames.Load();
 		ProgressKeeper.penguinNames.LoadProgress();
+		ProgressKeeper.statCollector = new StatCollector();
+		ProgressKeeper.statCollector.statsEnabled = true;
+		ProgressKeeper.statCollector.LoadProgress();
 		ProgressKeeper.worldRegistry = WorldRegistry.LoadRegistry();
 		ProgressKeeper.worldRegistry.LoadProgress(flag);
 		ProgressKeeper.wardrobe = Wardrobe.Load();
@@ -652,6 +662,7 @@ public class ProgressKeeper : MonoBehaviour
 				return false;
 			}
 			GRAnalytics.GateUnlocked(gate.artifacts);
+			ProgressKeeper.statCollector.GateUnlocked(gate.id);
 		}
 		// Gate writes go straight to disk, not waiting for the next pause or quit save.
 		ProgressKeeper._saveFile.SetInt(ProgressKeeper.mapGateKey + gate.id, status);
@@ -758,6 +769,7 @@ public class ProgressKeeper : MonoBehaviour
 		ClothingData[] array = new ClothingData[1];
 		array[0] = ProgressKeeper.wardrobe[t.currentItemId];
 		array[0].Acquire();
+		ProgressKeeper.statCollector.PurchaseClothingPackage(t.name);
 		if (seen)
 		{
 			GRAnalytics.ClothingItemPurchased(array[0].clothingName);

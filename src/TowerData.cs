@@ -483,7 +483,10 @@ public class TowerData : TowerCompletionData
 			seenPassed = true;
 
 		if( GameState.currentTower == this )
+		{
 			GRAnalytics.CurrentLevelFinished();
+			ProgressKeeper.statCollector.FinishCurrentTower();
+		}
 		
 		ProgressKeeper.WinLevel();
 

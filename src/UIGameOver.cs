@@ -20,6 +20,7 @@ public class UIGameOver : MonoBehaviour
 	public void Show()
 	{
 		GRAnalytics.CurrentLevelFailed();
+		ProgressKeeper.statCollector.FailCurrentTower();
 		AdventureBeaksAds.LoseGame();
 		panel.Show(null);
 	}

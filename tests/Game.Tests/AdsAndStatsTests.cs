@@ -81,30 +81,35 @@ public class AdsAndStatsTests
 	}
 
 	[Fact]
-	public void StatCollectorKeepsItsEventsInPrefsAndExportsThemAsTextAndCsv()
+	public void AFinishedAndAFailedRunAreSharedAsStatsTextAndKeptOverARestart()
 	{
-		FreshInstall.Launch();
-		GameState.currentWorld = ProgressKeeper.worldRegistry[1];
-		GameState.currentTower = GameState.currentWorld[0];
-		StatCollector stats = new StatCollector();
-		stats.LoadProgress();
-		stats.FinishCurrentTower();
-		Assert.Empty(stats.statEvents);
+		GameScene.Launch();
+		GameplayTests.Start();
+		Assert.True(GameScene.RunUntil(() => Application.loadedLevel == 1, 60f));
 
-		stats.statsEnabled = true;
-		stats.FinishCurrentTower();
-		stats.GateUnlocked("gate_1");
-		stats.SaveProgress();
+		Application.LoadLevel(2);
+		EngineHost.Frame();
+		GameScene s = GameplayTests.Start();
+		GameplayTests.Block(CollisionLayers.Obstacle, -55f);
+		Assert.True(GameScene.RunUntil(() => !s.player.alive, 1f));
+		GameplayTests.DieAll(s.player);
+		Assert.True(GameScene.RunUntil(() => s.gameOver.panel.shown, 3f));
+		SceneParts.Tap(s.hudCamera, GameScene.menuPlace);
+		Assert.True(GameScene.RunUntil(() => Application.loadedLevel == 1, 3f));
 
-		StatCollector reloaded = new StatCollector();
-		reloaded.LoadProgress();
-		string text = File.ReadAllText(reloaded.SaveToReadableText());
-		string csv = File.ReadAllText(reloaded.SaveToCSVFile());
-		Assert.Equal(Path.Combine(Application.persistentDataPath, "stats_text.txt"), reloaded.SaveToReadableText());
-		Assert.Contains("Finished Level 1: First Steps", text);
-		Assert.Contains("Opened gate gate_1", text);
-		Assert.StartsWith("Index,Type,Name,Value,", csv);
-		Assert.Contains("0,FINISHED_LEVEL,First Steps,1,", csv);
-		Assert.Contains("1,OPENED_GATE,gate_1,0,", csv);
+		MapScene scene = MapScene.Load();
+		List<string> log = new List<string>();
+		Application.RegisterLogCallback(delegate(string message, string stackTrace, LogType type)
+		{
+			log.Add(message);
+		});
+		SceneParts.Tap(scene.hudCamera, scene.shareStatsText.transform.position);
+		string text = File.ReadAllText(Path.Combine(Application.persistentDataPath, "stats_text.txt"));
+		Assert.Contains("0: Finished Level 1: First Steps", text);
+		Assert.Contains("1: Failed Level 1: First Steps", text);
+		Assert.Contains(log, delegate(string m) { return m.Contains("e-mail") && m.Contains(text); });
+
+		FreshInstall.Relaunch();
+		Assert.Equal(text, File.ReadAllText(ProgressKeeper.statCollector.SaveToReadableText()));
 	}
 }

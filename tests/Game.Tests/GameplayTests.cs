@@ -209,7 +209,7 @@ public class GameplayTests
 	/// Scene 2 built for the current tower under the TAP scheme, and the run started with a press
 	/// once the play prompt allows it.
 	/// </summary>
-	static GameScene Start()
+	internal static GameScene Start()
 	{
 		PlayerInput.controlScheme = ControlScheme.TAP;
 		GameScene s = GameScene.Build();
@@ -226,7 +226,7 @@ public class GameplayTests
 	/// <summary>
 	/// The remaining penguins start in turn and run into the block.
 	/// </summary>
-	static void DieAll(Player p)
+	internal static void DieAll(Player p)
 	{
 		while (GameState.penguinCount > 0)
 		{
@@ -239,7 +239,7 @@ public class GameplayTests
 	/// <summary>
 	/// A 1x1 block standing on level 0's floor at x.
 	/// </summary>
-	static GameObject Block(int layer, float x)
+	internal static GameObject Block(int layer, float x)
 	{
 		GameObject go = new GameObject("block");
 		go.layer = layer;

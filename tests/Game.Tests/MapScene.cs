@@ -6,8 +6,8 @@ using UnityEngine;
 /// orthographic HUD camera (UI layer colliders for its buttons), and the map: a ground collider
 /// under a map camera looking straight down, with UIMapScroll, UIMapManager, the label and marker
 /// managers, a level element for each tower of world 1 (each joined to the one before), a gate
-/// after tower 6 and a bonus beside tower 0. Everything is made under an inactive root and woken at
-/// once, as a loaded scene is.
+/// after tower 6 and a bonus beside tower 0, and the debug menu's Share stats text entry on the HUD.
+/// Everything is made under an inactive root and woken at once, as a loaded scene is.
 /// </summary>
 public class MapScene
 {
@@ -24,6 +24,7 @@ public class MapScene
 	public UIMapGate gate;
 	public UIMapBonus bonus;
 	public UIReviewBribe reviewBribe;
+	public GameObject shareStatsText;
 	public Camera hudCamera;
 	public Camera mapCamera;
 
@@ -203,6 +204,8 @@ public class MapScene
 		s.menu.manager = s.manager;
 		s.menu.options = SceneParts.Child(r, "options", Vector3.zero, 0).AddComponent<UIOptionsMenu>();
 		s.menu.music = s.menu.gameObject.AddComponent<AudioSource>();
+		s.shareStatsText = SceneParts.Child(hud, "shareStatsText", new Vector3(-4f, -4f, 0f));
+		Button(s.shareStatsText, s.menu.gameObject, "ShareStatsText");
 
 		root.SetActive(true);
 		EngineHost.Frames(settleFrames);
