@@ -268,7 +268,7 @@ public class GameplayTests
 	/// <summary>
 	/// The remaining penguins start in turn and run into the block.
 	/// </summary>
-	static void DieAll(Player p)
+	internal static void DieAll(Player p)
 	{
 		while (GameState.penguinCount > 0)
 		{
@@ -281,7 +281,7 @@ public class GameplayTests
 	/// <summary>
 	/// A 1x1 block standing on level 0's floor at x.
 	/// </summary>
-	static GameObject Block(int layer, float x)
+	internal static GameObject Block(int layer, float x)
 	{
 		GameObject go = new GameObject("block");
 		go.layer = layer;
