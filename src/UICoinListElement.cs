@@ -7,9 +7,6 @@ public class UICoinListElement : UIListElement<StoreItem>
 {
 	public tk2dTextMesh title;
 	public tk2dTextMesh price;
-	public Transform scaleTransform;
-	
-	protected int _scaleAnim = -1;
 	
 	public override void Refresh ()
 	{
@@ -28,20 +25,5 @@ public class UICoinListElement : UIListElement<StoreItem>
 	{
 		ScaleTo(Vector3.one);
 		(_list as UICoinList).store.PurchaseItem(item);
-	}
-	
-	protected void ScaleTo (Vector3 scale)
-	{
-		// A running scale tween is stopped before a new one starts. -1 marks no tween.
-		if(_scaleAnim != -1)
-		{
-			GoKitLite.instance.stopTween(_scaleAnim, false);
-		}
-		_scaleAnim = GoKitLite.instance.scaleTo(scaleTransform, 0.025f, scale, 0f, GoKitLiteEasing.Quadratic.EaseOut, false, false).setCompletionHandler(FinishScale).getId();
-	}
-	
-	protected void FinishScale (Transform t)
-	{
-		_scaleAnim = -1;
 	}
 }

@@ -11,9 +11,14 @@ public abstract class UIListElement <T> : AnimateShownHidden
 	/// Extent of the element's content in its own space; the list stacks elements by its size.
 	/// </summary>
 	public Bounds contentBounds;
+	/// <summary>
+	/// What ScaleTo scales, for elements that swell while pressed.
+	/// </summary>
+	public Transform scaleTransform;
 	
 	protected UIList <T> _list;
 	protected int _index;
+	protected int _scaleAnim = -1;
 	
 	public T item
 	{
@@ -72,5 +77,20 @@ public abstract class UIListElement <T> : AnimateShownHidden
 		}
 		
 		return a.x + contentBounds.max.x > b.min.x && a.x + contentBounds.min.x < b.max.x;
+	}
+	
+	protected void ScaleTo (Vector3 scale)
+	{
+		// A running scale tween is stopped before a new one starts. -1 marks no tween.
+		if(_scaleAnim != -1)
+		{
+			GoKitLite.instance.stopTween(_scaleAnim, false);
+		}
+		_scaleAnim = GoKitLite.instance.scaleTo(scaleTransform, 0.025f, scale, 0f, GoKitLiteEasing.Quadratic.EaseOut, false, false).setCompletionHandler(FinishScale).getId();
+	}
+	
+	protected void FinishScale (Transform t)
+	{
+		_scaleAnim = -1;
 	}
 }

@@ -5,9 +5,10 @@ using UnityEngine;
 /// What scene 1 holds for the dressing room, the daily outfit, the coin store and the options
 /// screen, with only the fields their tests need: one HUD camera (orthographic, size 5, on the UI
 /// layer's raycasts), MenuInput, the customizer with its outfitter (the hat list, the name label,
-/// the collector set display), the daily outfit with its received-clothing cards, the coin store
-/// with its list, the IAP blocker, the options screen and the menu controller. The menu controller
-/// and the map are disabled: their Start is the map's zoom-in, which these tests don't build.
+/// the collector set display and list), the daily outfit with its received-clothing cards, the
+/// coin store with its list, the IAP blocker, the options screen and the menu controller. The menu
+/// controller and the map are disabled: their Start is the map's zoom-in, which these tests don't
+/// build.
 /// Everything is made under an inactive root and woken at once, as a loaded scene is.
 /// </summary>
 public class CustomizerScene
@@ -17,6 +18,7 @@ public class CustomizerScene
 	public UIOutfitsMenu outfitter;
 	public UIPenguinName penguinName;
 	public UICollectorSetDisplay collectorSets;
+	public UICollectorSetList setList;
 	public UIDailyOutfit dailyOutfit;
 	public UIReceivedClothing receivedClothing;
 	public UICoinStore coinStore;
@@ -103,6 +105,26 @@ public class CustomizerScene
 		s.collectorSets.clothingInfo = SceneParts.Child(r, "info", Vector3.zero);
 		s.collectorSets.unavailableClothing = new Material(_material);
 		s.outfitter.collectorSets = s.collectorSets;
+
+		// The collector set list, in front of the hat list: rows of 2 units from the top of its
+		// bounds down to the info panel's content (y 1 to 5 in the scene).
+		GameObject setRow = EngineHost.CreatePrefab("setRow");
+		UICollectorSetListElement se = setRow.AddComponent<UICollectorSetListElement>();
+		se.contentBounds = new Bounds(Vector3.zero, new Vector3(8f, 2f, 1f));
+		se.setName = SceneParts.PrefabChild(setRow, "name").AddComponent<tk2dTextMesh>();
+		se.hatImage = Image(SceneParts.PrefabChild(setRow, "hat"));
+		se.torsoImage = Image(SceneParts.PrefabChild(setRow, "torso"));
+		se.accessoryImage = Image(SceneParts.PrefabChild(setRow, "accessory"));
+		se.skinImage = Image(SceneParts.PrefabChild(setRow, "skin"));
+		se.scaleTransform = setRow.transform;
+		se.clothingMaterial = _material;
+		se.unavailableClothing = s.collectorSets.unavailableClothing;
+		s.setList = MakeList<UICollectorSetList, CollectorSet>(SceneParts.Child(r, "setList", new Vector3(0f, 0f, -2f)), setRow, new Bounds(Vector3.zero, new Vector3(8f, 10f, 1f)));
+		s.setList.menu = s.outfitter;
+		s.setList.info = SceneParts.Child(r, "setInfo", new Vector3(0f, 0f, -2f)).AddComponent<UIClothingInfo>();
+		s.setList.info.contentBounds = new Bounds(Vector3.zero, new Vector3(8f, 2f, 1f));
+		s.setList.background = s.setList.gameObject.AddComponent<SlicedMultiMesh>();
+		s.setList.background.filters = new MeshFilter[0];
 
 		// The daily outfit's hub and the cards that show what a purchase gave.
 		GameObject card = EngineHost.CreatePrefab("card");

@@ -84,6 +84,29 @@ public class CustomizerTests
 	}
 
 	[Fact]
+	public void TheSetListShowsTheWardrobesSetsAndATappedCompleteSetIsPutOn()
+	{
+		CustomizerScene s = CustomizerScene.Load();
+		ProgressKeeper.wardrobe[2].Acquire();
+		ProgressKeeper.wardrobe[11].Acquire();
+		ProgressKeeper.wardrobe[21].Acquire();
+		s.setList.Initialize();
+		s.setList.SnapShow();
+		EngineHost.Frame();
+		UICollectorSetListElement[] rows = s.setList.GetComponentsInChildren<UICollectorSetListElement>();
+		Assert.Equal(2, rows.Length);
+		Assert.Equal("Winter", rows[0].setName.text);
+		Assert.Equal("Sporty", rows[1].setName.text);
+
+		// Winter (the top row) lacks its hat and skin; Sporty (the next) is all owned.
+		SceneParts.Tap(s.hudCamera, new Vector3(0f, 4f, -2f));
+		Assert.Null(ProgressKeeper.wardrobe.outfits[0].torso);
+		SceneParts.Tap(s.hudCamera, new Vector3(0f, 2f, -2f));
+		Assert.True(ProgressKeeper.wardrobe.outfits[0].CollectorSetComplete(ProgressKeeper.wardrobe.collectorSets[1]));
+		Assert.Equal(11, s.outfitter.dressingRoom.penguin.torso.id);
+	}
+
+	[Fact]
 	public void TheRenameButtonRenamesItsPenguinAndTheNameIsSaved()
 	{
 		CustomizerScene.Load();
