@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The start: does the engine's part for scene 0. It creates the GameObject that holds GameLauncher,
-/// adding the component by name as the engine does from the scene's data, runs frames until the game
-/// loads a scene, and prints the log (Debug output) and the scene that was loaded. The first argument
-/// is the folder used as persistentDataPath.
+/// The start: does the engine's part for scene 0. It creates the GameObjects that hold GameLauncher
+/// and HeyZapController, adding each component by name as the engine does from the scene's data,
+/// runs frames until the game loads a scene, and prints the log (Debug output) and the scene that was
+/// loaded. The first argument is the folder used as persistentDataPath.
 /// </summary>
 public static class Program
 {
@@ -22,6 +22,7 @@ public static class Program
 		GameObject launcher = new GameObject("GameLauncher");
 		launcher.AddComponent("GameLauncher");
 		Console.WriteLine("GameLauncher added: its Start sets up quality, IAP, progress, analytics, recording, billboards, ads and tweens, then picks the first scene");
+		new GameObject("HeyZapController").AddComponent("HeyZapController");
 
 		for (int frame = 0; frame < 600 && Application.loadedLevel == 0; frame++)
 		{

@@ -45,6 +45,48 @@ public static class LevelCompiler
 	}
 
 	/// <summary>
+	/// The editor window's save: the EditableLevel of the level painted in the editor, with its
+	/// grids, start and end points, camera points and every SaveableObject under it (inactive ones
+	/// too), each as its version, payload length and SerializeData. An object's prefab is the one of
+	/// its name under LevelPrefabs, where LoadedTower looks it up, less an instance's "(Clone)".
+	/// </summary>
+	public static EditableLevel ToEditableLevel(LevelEditorAttachment editor)
+	{
+		EditableLevel level = new EditableLevel();
+		level.version = 2;
+		level.grid = editor.blockGrid;
+		level.backgroundGrid = editor.backgroundGrid;
+		level.waterGrid = editor.waterGrid;
+		level.foregroundGrid = editor.foregroundGrid;
+		level.castShadows = new byte[0];
+		level.startPoints = editor.startPoints;
+		level.endPoints = editor.endPoints;
+		level.pathData = new PlayerPathData[0];
+		level.cameraPoints = editor.GetCameraPoints();
+
+		SaveableObject[] objects = editor.GetComponentsInChildren<SaveableObject>(true);
+		// SerializeData stores parents as indices into this list.
+		SaveableObject.serializedObjects = new GRList<SaveableObject>(objects.Length);
+		foreach (SaveableObject obj in objects)
+			SaveableObject.serializedObjects.Add(obj);
+		level.prefabs = new SerializedPrefab[objects.Length];
+		for (int i = 0; i < objects.Length; i++)
+		{
+			MemoryStream payload = new MemoryStream();
+			objects[i].SerializeData(new BinaryWriter(payload));
+			MemoryStream data = new MemoryStream();
+			BinaryWriter writer = new BinaryWriter(data);
+			writer.Write(objects[i].versionNumber);
+			writer.Write((ushort)payload.Length);
+			writer.Write(payload.ToArray());
+			level.prefabs[i] = new SerializedPrefab();
+			level.prefabs[i].prefab = Resources.Load(LevelReader.prefabsPath + objects[i].name.Replace("(Clone)", "")) as GameObject;
+			level.prefabs[i].data = data.ToArray();
+		}
+		return level;
+	}
+
+	/// <summary>
 	/// The tower file of the given levels; the first level decides the tutorial size.
 	/// </summary>
 	public static byte[] Compile(string name, EditableLevel[] levels)

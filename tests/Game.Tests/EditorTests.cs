@@ -56,12 +56,11 @@ public class EditorTests
 		Assert.False(coin.activeSelf);
 		Assert.True(GameScene.RunUntil(delegate { return player.transform.position.x < -55f; }, 10f));
 
-		// Compile: the editor's grids and objects go into an EditableLevel, then into a tower of
-		// that level and a finish level.
-		EditableLevel level = ToEditableLevel(editor, coin.GetComponent<SaveableObject>(), coinPrefab);
-		EditableLevel finish = ToEditableLevel(editor, null, null);
+		// Save and compile: the editor's grids and objects (the coin and the colliders the test-play
+		// made) go into an EditableLevel, then into a tower of that level twice.
+		EditableLevel level = LevelCompiler.ToEditableLevel(editor);
 		string file = Path.Combine(AppContext.BaseDirectory, "Resources", LevelReader.towersPath + towerName + ".bytes");
-		File.WriteAllBytes(file, LevelCompiler.Compile(towerName, new EditableLevel[] { level, finish }));
+		File.WriteAllBytes(file, LevelCompiler.Compile(towerName, new EditableLevel[] { level, level }));
 		try
 		{
 			GameState.currentWorld = new WorldData("Arctic", new TowerData[0], editor.blockCollection, 1);
@@ -78,8 +77,9 @@ public class EditorTests
 		Assert.False(tower.tutorial);
 		Assert.Equal(towerName, tower.name);
 		Assert.Equal(2, tower.levelCount);
-		Assert.Single(tower.prefabs);
+		Assert.Equal(2, tower.prefabs.Length);
 		Assert.Equal("Coin", tower.prefabs[0].name);
+		Assert.Equal("BlockCollider", tower.prefabs[1].name);
 		Assert.Equal(2 * 160 * 50, tower.lightingData.Length);
 		// Foreground cells mark bit 2 and water bit 1 of the block field, at the padded cell.
 		Assert.Equal(2, GameState.blockInfoField[20 + 70, 10 + 14] & 2);
@@ -92,41 +92,6 @@ public class EditorTests
 		List<Vector3> coins = new List<Vector3>();
 		tower.prefabs[0].recycler.OperateOnActiveObjects(delegate(RecycleableObject o) { coins.Add(o.transform.position); });
 		Assert.Equal(new Vector3[] { new Vector3(-30f, -12f, 0f) }, coins.ToArray());
-	}
-
-	/// <summary>
-	/// What the editor window saves (its code is not in src): the grids, start and end points and
-	/// the level's objects, each as its version, payload length and SerializeData.
-	/// </summary>
-	static EditableLevel ToEditableLevel(LevelEditorAttachment editor, SaveableObject obj, GameObject prefab)
-	{
-		EditableLevel level = new EditableLevel();
-		level.version = 2;
-		level.grid = editor.blockGrid;
-		level.backgroundGrid = editor.backgroundGrid;
-		level.waterGrid = editor.waterGrid;
-		level.foregroundGrid = editor.foregroundGrid;
-		level.castShadows = new byte[0];
-		level.startPoints = editor.startPoints;
-		level.endPoints = editor.endPoints;
-		level.pathData = new PlayerPathData[0];
-		level.cameraPoints = editor.GetCameraPoints();
-		level.prefabs = new SerializedPrefab[0];
-		if (obj != null)
-		{
-			MemoryStream payload = new MemoryStream();
-			obj.SerializeData(new BinaryWriter(payload));
-			MemoryStream data = new MemoryStream();
-			BinaryWriter writer = new BinaryWriter(data);
-			writer.Write(obj.versionNumber);
-			writer.Write((ushort)payload.Length);
-			writer.Write(payload.ToArray());
-			SerializedPrefab serialized = new SerializedPrefab();
-			serialized.prefab = prefab;
-			serialized.data = data.ToArray();
-			level.prefabs = new SerializedPrefab[] { serialized };
-		}
-		return level;
 	}
 
 	[Fact]

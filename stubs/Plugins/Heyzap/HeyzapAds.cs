@@ -1,4 +1,5 @@
 // Stand-in for the Heyzap Ads SDK's HeyzapAds (an ad service, plain).
+using UnityEngine;
 
 /// <summary>
 /// Starts the ad service. There is no ad network.
@@ -8,10 +9,11 @@ public static class HeyzapAds
 	public const int FLAG_NO_OPTIONS = 0;
 
 	/// <summary>
-	/// Nothing to connect to; the publisher id is not checked.
+	/// Nothing to connect to; the publisher id is not checked. The start is logged.
 	/// </summary>
 	public static void start(string publisherId, int flags)
 	{
+		Debug.Log("HeyzapAds: started");
 	}
 
 	/// <summary>

@@ -77,6 +77,11 @@ namespace UnityEngine
 			return _gameObject.GetComponentsInChildren<T>();
 		}
 
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			return _gameObject.GetComponentsInChildren<T>(includeInactive);
+		}
+
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			_gameObject.SendMessage(methodName, options);

@@ -199,15 +199,21 @@ namespace UnityEngine
 		/// <summary>Components of type T on this object and its children that are active in the hierarchy.</summary>
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
+			return GetComponentsInChildren<T>(false);
+		}
+
+		/// <summary>As above; with includeInactive, inactive objects count too.</summary>
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
 			List<T> found = new List<T>();
-			if (activeInHierarchy)
+			if (includeInactive || activeInHierarchy)
 			{
-				CollectInChildren(found);
+				CollectInChildren(found, includeInactive);
 			}
 			return found.ToArray();
 		}
 
-		void CollectInChildren<T>(List<T> found) where T : Component
+		void CollectInChildren<T>(List<T> found, bool includeInactive) where T : Component
 		{
 			foreach (Component c in _components)
 			{
@@ -219,9 +225,9 @@ namespace UnityEngine
 			}
 			foreach (Transform child in _transform._children)
 			{
-				if (child._gameObject._activeSelf)
+				if (includeInactive || child._gameObject._activeSelf)
 				{
-					child._gameObject.CollectInChildren(found);
+					child._gameObject.CollectInChildren(found, includeInactive);
 				}
 			}
 		}
