@@ -75,6 +75,17 @@ public class AdventureBeaksIAP
 		{
 			coinStoreItems.Add(coinPacks[i]);
 		}
+		
+		// Freebies follow the packs while they can be taken: a share until it is taken, the video
+		// while one is available.
+		StoreItem[] freebies = { facebook, twitter, vungle };
+		for (int i = 0; i < freebies.Length; ++i)
+		{
+			if (freebies[i].available)
+			{
+				coinStoreItems.Add(freebies[i]);
+			}
+		}
 	}
 
 	protected static void OnProductsRequested(bool success)

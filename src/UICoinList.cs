@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The coin store's list of coin packs (AdventureBeaksIAP.coinStoreItems). The store refreshes it
-/// whenever the packs change; its elements buy through the store.
+/// The coin store's list of coin packs and freebies (AdventureBeaksIAP.coinStoreItems). The store
+/// refreshes it whenever they change; its elements buy through the store.
 /// </summary>
 public class UICoinList : UIList<StoreItem>
 {
@@ -12,7 +12,7 @@ public class UICoinList : UIList<StoreItem>
 	{
 		base.Initialize();
 		
-		// The pack list is rebuilt in place by AdventureBeaksIAP, so Refresh sees its changes.
+		// The list is rebuilt in place by AdventureBeaksIAP, so Refresh sees its changes.
 		Initialize(AdventureBeaksIAP.coinStoreItems);
 	}
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One coin pack in the coin store: its title and price. A click buys it through the store.
+/// One coin pack or freebie in the coin store: its title and price. A click buys it through
+/// the store.
 /// </summary>
 public class UICoinListElement : UIListElement<StoreItem>
 {

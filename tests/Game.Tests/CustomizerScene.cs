@@ -140,7 +140,7 @@ public class CustomizerScene
 		s.customizer.transition.transitionPenguin = Penguin(r);
 
 		// The coin store, parked a screen below the HUD by its Start; the list sits in front of
-		// the store's background.
+		// the store's background and fills the view with five entries.
 		s.coinStore = SceneParts.Child(r, "coinStore", Vector3.zero).AddComponent<UICoinStore>();
 		s.coinStore.hudCamera = s.hudCamera;
 		s.coinStore.button = SceneParts.Widget<AnimateShownHidden>(r, "coinButton", Vector3.zero);
@@ -154,7 +154,7 @@ public class CustomizerScene
 		ce.title = SceneParts.PrefabChild(coin, "title").AddComponent<tk2dTextMesh>();
 		ce.price = SceneParts.PrefabChild(coin, "price").AddComponent<tk2dTextMesh>();
 		ce.scaleTransform = coin.transform;
-		s.coinList = MakeList<UICoinList, StoreItem>(SceneParts.Child(s.coinStore.transform, "coinList", new Vector3(0f, 0f, -1f)), coin, new Bounds(new Vector3(0f, -2f, 0f), new Vector3(8f, 8f, 1f)));
+		s.coinList = MakeList<UICoinList, StoreItem>(SceneParts.Child(s.coinStore.transform, "coinList", new Vector3(0f, 3f, -1f)), coin, new Bounds(new Vector3(0f, -3f, 0f), new Vector3(8f, 10f, 1f)));
 		s.coinList.store = s.coinStore;
 		s.coinStore.coinList = s.coinList;
 		UIIAPBlocker blocker = SceneParts.Child(r, "iapBlocker", Vector3.zero).AddComponent<UIIAPBlocker>();

@@ -139,8 +139,7 @@ public class CustomizerTests
 		s.coinStore.Show();
 		EngineHost.Frames(60);
 		UICoinListElement[] packs = s.coinList.GetComponentsInChildren<UICoinListElement>();
-		Assert.Equal(3, packs.Length);
-		for (int i = 0; i < packs.Length; i++)
+		for (int i = 0; i < AdventureBeaksIAP.coinPacks.Length; i++)
 		{
 			Assert.Equal(AdventureBeaksIAP.coinPacks[i].title, packs[i].title.text);
 			Assert.Equal(AdventureBeaksIAP.coinPacks[i].buyText, packs[i].price.text);

@@ -2,26 +2,40 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J16 freebies, bought like any store item through UIIAPBlocker (the only caller of
-/// StoreItem.Purchase), and J17 treasure chests, banked in a level and opened at the tower's end.
+/// J16 freebies, listed in the coin store and bought like any store item through UIIAPBlocker
+/// (the only caller of StoreItem.Purchase), and J17 treasure chests, banked in a level and opened
+/// at the tower's end.
 /// </summary>
 public class RewardTests
 {
 	[Fact]
-	public void SharingGrantsItsCoinsOnceWithoutCountingAsAPurchase()
+	public void TheCoinStoreListsTheFreebiesAndATappedShareGrantsItsCoinsOnceAndDropsOut()
 	{
-		FreshInstall.Launch();
-		UIIAPBlocker blocker = PurchaseTests.CreateBlocker();
+		CustomizerScene s = CustomizerScene.Load();
+		s.coinStore.Show();
+		EngineHost.Frames(60);
+		// After the three packs, the shares; no video is available.
+		UICoinListElement[] entries = s.coinList.GetComponentsInChildren<UICoinListElement>();
+		Assert.Equal(5, entries.Length);
+		Assert.Equal(AdventureBeaksIAP.facebook.title, entries[3].title.text);
+		Assert.Equal(AdventureBeaksIAP.twitter.title, entries[4].title.text);
+		Assert.Equal(AdventureBeaksIAP.twitter.buyText, entries[4].price.text);
+
+		// Twitter, the fifth entry, 2 units each from the top of the list.
 		int coins = ProgressKeeper.coins;
-
-		blocker.PurchaseItem(AdventureBeaksIAP.facebook);
+		SceneParts.Tap(s.hudCamera, s.coinList.transform.position + new Vector3(0f, -7f, 0f));
 		Assert.Equal(coins + 1000, ProgressKeeper.coins);
-		Assert.Contains(FreebieItem.facebookURL, EngineHost.openedUrls);
+		Assert.Contains(FreebieItem.twitterURL, EngineHost.openedUrls);
 		Assert.False(ProgressKeeper.madePurchase);
+		entries = s.coinList.GetComponentsInChildren<UICoinListElement>();
+		Assert.Equal(4, entries.Length);
+		Assert.Equal(AdventureBeaksIAP.facebook.title, entries[3].title.text);
 
-		blocker.PurchaseItem(AdventureBeaksIAP.facebook);
-		Assert.Equal(coins + 1000, ProgressKeeper.coins);
-		Assert.False(GRInAppPurchase.purchasingItem);
+		// Showing the store again rebuilds the list: the share stays out, the video now comes in.
+		HZIncentivizedAd.makeAvailable("abreward");
+		s.coinStore.Show();
+		entries = s.coinList.GetComponentsInChildren<UICoinListElement>();
+		Assert.Equal(AdventureBeaksIAP.vungle.title, entries[4].title.text);
 	}
 
 	[Fact]
