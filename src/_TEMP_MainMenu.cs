@@ -197,11 +197,11 @@ public class _TEMP_MainMenu : MonoBehaviour {
 	}
 	
 	public void ShareStatsText(){
-		EtceteraAndroid.showEmailComposer(string.Empty, "Adventure Beaks Stats", System.IO.File.ReadAllText(ProgressKeeper.statCollector.SaveToReadableText()), false);
+		EtceteraAndroid.showEmailComposer(string.Empty, "Stats", System.IO.File.ReadAllText(ProgressKeeper.statCollector.SaveToReadableText()), false);
 	}
 	
 	public void ShareStatsCSV(){
-		EtceteraAndroid.showEmailComposer(string.Empty, "Adventure Beaks Stats", System.IO.File.ReadAllText(ProgressKeeper.statCollector.SaveToCSVFile()), false);
+		EtceteraAndroid.showEmailComposer(string.Empty, "Stats", System.IO.File.ReadAllText(ProgressKeeper.statCollector.SaveToCSVFile()), false);
 	}
 	
 	public void Exit(){
