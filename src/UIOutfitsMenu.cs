@@ -16,9 +16,9 @@ public class UIOutfitsMenu : MonoBehaviour
 	public UICollectorSetDisplay collectorSets;
 	public UITabManager tabs;
 	/// <summary>
-	/// One list per tab, in the tabs' order.
+	/// One list per tab, in the tabs' order: the clothing lists and the collector set list.
 	/// </summary>
-	public UIListClothingList[] clothingLists;
+	public UIListBase[] clothingLists;
 	/// <summary>
 	/// Other widgets shown with the outfitter (back button, arrows).
 	/// </summary>

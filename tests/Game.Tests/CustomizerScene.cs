@@ -70,7 +70,10 @@ public class CustomizerScene
 		s.outfitter.penguinName = s.penguinName;
 
 		UITabManager tabs = SceneParts.Child(r, "tabs", new Vector3(0f, -20f, 0f)).AddComponent<UITabManager>();
-		tabs.tabs = new UITab[] { SceneParts.Child(tabs.transform, "hatTab", Vector3.zero).AddComponent<UITab>() };
+		// The hat tab, then the collector set list's tab (tapped at x 2, y -20).
+		GameObject setTab = SceneParts.Child(tabs.transform, "setTab", new Vector3(2f, 0f, 0f));
+		setTab.AddComponent<BoxCollider>();
+		tabs.tabs = new UITab[] { SceneParts.Child(tabs.transform, "hatTab", Vector3.zero).AddComponent<UITab>(), setTab.AddComponent<UITab>() };
 		s.outfitter.tabs = tabs;
 
 		GameObject cell = EngineHost.CreatePrefab("clothingCell");
@@ -89,7 +92,6 @@ public class CustomizerScene
 		UIListClothingList hatList = MakeList<UIListClothingList, List<ClothingData>>(SceneParts.Child(r, "hats", Vector3.zero), row, new Bounds(new Vector3(0f, -1f, 0f), new Vector3(8f, 6f, 1f)));
 		hatList.menu = s.outfitter;
 		hatList.type = AttachmentType.HAT;
-		s.outfitter.clothingLists = new UIListClothingList[] { hatList };
 
 		s.collectorSets = SceneParts.Child(r, "sets", new Vector3(20f, 0f, 0f)).AddComponent<UICollectorSetDisplay>();
 		s.collectorSets.menu = s.outfitter;
@@ -106,8 +108,8 @@ public class CustomizerScene
 		s.collectorSets.unavailableClothing = new Material(_material);
 		s.outfitter.collectorSets = s.collectorSets;
 
-		// The collector set list, in front of the hat list: rows of 2 units from the top of its
-		// bounds down to the info panel's content (y 1 to 5 in the scene).
+		// The collector set list, the last tab, in front of the hat list: rows of 2 units from the
+		// top of its bounds down to the info panel's content (y 1 to 5 in the scene).
 		GameObject setRow = EngineHost.CreatePrefab("setRow");
 		UICollectorSetListElement se = setRow.AddComponent<UICollectorSetListElement>();
 		se.contentBounds = new Bounds(Vector3.zero, new Vector3(8f, 2f, 1f));
@@ -125,6 +127,8 @@ public class CustomizerScene
 		s.setList.info.contentBounds = new Bounds(Vector3.zero, new Vector3(8f, 2f, 1f));
 		s.setList.background = s.setList.gameObject.AddComponent<SlicedMultiMesh>();
 		s.setList.background.filters = new MeshFilter[0];
+		s.setList.defaultHidden = true;
+		s.outfitter.clothingLists = new UIListBase[] { hatList, s.setList };
 
 		// The daily outfit's hub and the cards that show what a purchase gave.
 		GameObject card = EngineHost.CreatePrefab("card");

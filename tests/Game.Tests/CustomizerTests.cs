@@ -90,9 +90,10 @@ public class CustomizerTests
 		ProgressKeeper.wardrobe[2].Acquire();
 		ProgressKeeper.wardrobe[11].Acquire();
 		ProgressKeeper.wardrobe[21].Acquire();
-		s.setList.Initialize();
-		s.setList.SnapShow();
+		s.customizer.SnapShowHudAndOutfitter();
 		EngineHost.Frame();
+		SceneParts.Tap(s.hudCamera, new Vector3(2f, -20f, 0f));
+		EngineHost.Frames(60);
 		UICollectorSetListElement[] rows = s.setList.GetComponentsInChildren<UICollectorSetListElement>();
 		Assert.Equal(2, rows.Length);
 		Assert.Equal("Winter", rows[0].setName.text);
@@ -102,8 +103,9 @@ public class CustomizerTests
 		SceneParts.Tap(s.hudCamera, new Vector3(0f, 4f, -2f));
 		Assert.Null(ProgressKeeper.wardrobe.outfits[0].torso);
 		SceneParts.Tap(s.hudCamera, new Vector3(0f, 2f, -2f));
-		Assert.True(ProgressKeeper.wardrobe.outfits[0].CollectorSetComplete(ProgressKeeper.wardrobe.collectorSets[1]));
 		Assert.Equal(11, s.outfitter.dressingRoom.penguin.torso.id);
+		ProgressKeeper.Load();
+		Assert.True(ProgressKeeper.wardrobe.outfits[0].CollectorSetComplete(ProgressKeeper.wardrobe.collectorSets[1]));
 	}
 
 	[Fact]
