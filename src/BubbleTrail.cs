@@ -61,7 +61,10 @@ public class BubbleTrail : RecycleableObject
 		_endFade = 0;
 
 		if (_fadeAnim != -1)
+		{
+			GoKitLite.instance.stopTween(_fadeAnim, false);
 			_fadeAnim = -1;
+		}
 
 		_fadeAnim = GoKitLite.instance.customAction(_transform, .1f, DoFade
 		                                           , 0f, GoKitLiteEasing.Quadratic.EaseIn)
