@@ -85,7 +85,7 @@ public class CameraFollow : MonoBehaviour {
 		Matrix4x4 m = camera.projectionMatrix;
 		m.m02 = _xOffset;
 		// Sets the vertical scale so the visible half-height is `height` units.
-		m.m11 = 1f / height;
+		m.m11 = desiredHeight / height;
 		camera.projectionMatrix = m;
 
 		float worldRightX = _transform.InverseTransformPoint(camera.ViewportToWorldPoint(new Vector3(1f, 0f, desiredHeight))).x;
