@@ -238,11 +238,11 @@ public class Challenge
 				return ChallengeStatus.FAILED;
 		} else {
 			// Otherwise exceeding max fails at once, while success waits for the tower to finish;
-			// the lower bound of a range is never checked.
+			// the lower bound of a range is checked only then.
 			if(amount > max)
 				return ChallengeStatus.FAILED;
 			else if(GameState.towerFinished)
-				return ChallengeStatus.COMPLETED;			
+				return amount >= min ? ChallengeStatus.COMPLETED : ChallengeStatus.FAILED;			
 		}
 		return ChallengeStatus.INPROGRESS;
 	}
