@@ -518,7 +518,7 @@ public class Character : RecycleableObject
 		else
 		{
 			bool crouched = _state == CharacterState.SLIDING || _state == CharacterState.SWIMMING;
-			anim.Play(crouched ? ARM_LANTERN_CROUCHED : ARM_LANTERN, PlayMode.StopAll);
+			anim.Play(crouched ? ARM_LANTERN_CROUCHED : ARM_LANTERN, PlayMode.StopSameLayer);
 		}
 	}
 
@@ -674,7 +674,7 @@ public class Character : RecycleableObject
 			bool isCrouched = newState == CharacterState.SWIMMING || newState == CharacterState.SLIDING;
 
 			if(wasCrouched != isCrouched)
-				anim.Play(isCrouched ? ARM_LANTERN_CROUCHED : ARM_LANTERN, PlayMode.StopAll);
+				anim.Play(isCrouched ? ARM_LANTERN_CROUCHED : ARM_LANTERN, PlayMode.StopSameLayer);
 		}
 
 		_state = newState;
