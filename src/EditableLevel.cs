@@ -150,7 +150,7 @@ public class EditableLevel : ScriptableObject
 
 		// The padded main grid is passed to the foreground grid, so the main grid has to be
 		// written first.
-		BlockGridSpace[] paddedArray = WriteGrid(grid, writer, null, 1);
+		BlockGridSpace[] paddedArray = WriteGrid(grid, writer, castShadows, 1);
 		
 		// Mask 1 marks main-grid shadows and mask 2 marks background shadows in the castShadows
 		// bytes.
