@@ -181,8 +181,8 @@ public class EndOfLevelChest : RecycleableObject
         float rotVelocity = -decel * rotTime;
 
         // position moving down
-        float velocity = rotTime * -g - Mathf.Sqrt(rotTime * rotTime * -g * -g - 2f * dif * -g) * 0.5f;
-        velocity = Mathf.Abs(velocity);
+        float velocity = (dif + 0.5f * g * rotTime * rotTime) / rotTime;
+        velocity = -velocity;
 
         float tTime = rotTime + Time.time;
         while (Time.time < tTime)
