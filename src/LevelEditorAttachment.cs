@@ -830,8 +830,8 @@ public class LevelEditorAttachment : MonoBehaviour
 		Point gp0 = GetXYAtPosition(position0);
 		Point gp1 = GetXYAtPosition(position1);
 
-		// Corners are swapped so start is top-left. The clamp allows gridWidth and gridHeight, one
-		// past the last cell.
+		// Corners are swapped so start is top-left. The clamp keeps both corners on cells inside
+		// the grid.
 		if(gp0.x > gp1.x)
 		{
 			int xx = gp1.x;
@@ -845,10 +845,10 @@ public class LevelEditorAttachment : MonoBehaviour
 			gp0.y = yy;
 		}
 
-		_selectionStart.x = Mathf.Clamp(gp0.x, 0, gridWidth);
-		_selectionStart.y = Mathf.Clamp(gp0.y, 0, gridHeight);
-		_selectionEnd.x = Mathf.Clamp(gp1.x, 0, gridWidth);
-		_selectionEnd.y = Mathf.Clamp(gp1.y, 0, gridHeight);
+		_selectionStart.x = Mathf.Clamp(gp0.x, 0, gridWidth - 1);
+		_selectionStart.y = Mathf.Clamp(gp0.y, 0, gridHeight - 1);
+		_selectionEnd.x = Mathf.Clamp(gp1.x, 0, gridWidth - 1);
+		_selectionEnd.y = Mathf.Clamp(gp1.y, 0, gridHeight - 1);
 		
 		_selectionActive = true;
 	}
@@ -1895,6 +1895,9 @@ public class LevelEditorAttachment : MonoBehaviour
 	/// </summary>
 	protected void SetPointOccupied(int x, int y, BlockGridSpace[] grid, byte[] open, bool val = true)
 	{
+		if(x < 0 || x >= gridWidth)
+			return;
+
 		int idx = x + (y * gridWidth);
 
 		if(idx >= open.Length || idx < 0)
@@ -1939,6 +1942,8 @@ public class LevelEditorAttachment : MonoBehaviour
 		position = transform.InverseTransformPoint(position);
 		int x = Mathf.RoundToInt(position.x + levelWidth_Half);
 		int y = Mathf.FloorToInt(levelHeight_Half - position.y);
+		if(x < 0 || x >= gridWidth)
+			return -1;
 		return x + (y * gridWidth);
 	}
 
