@@ -32,10 +32,12 @@ public class LevelUpdater : MonoBehaviour
 	
 	void Update () 
 	{
-		// node.Next is read after LevelUpdate returns, so removing the current node during its own
-		// update ends the loop early.
-		for (LinkedListNode<LevelUpdateable> node = _objects.First; node != null; node = node.Next)
+		// node.Next is read before LevelUpdate runs, so the current node may remove itself during its own
+		// update without ending the loop early.
+		LinkedListNode<LevelUpdateable> next;
+		for (LinkedListNode<LevelUpdateable> node = _objects.First; node != null; node = next)
 		{
+			next = node.Next;
 			node.Value.LevelUpdate();
 		}
 	}
