@@ -52,6 +52,7 @@ public class ManagerBase : MonoBehaviour
 		if(instance != this) return;
 		
 		instance = null;
+		ProgressKeeper.keysChanged -= OnKeysChanged;
 		_player.onRun = null;
 		_player.onKilled = null;
 		_character.DestroyRecycler();
@@ -101,6 +102,7 @@ public class ManagerBase : MonoBehaviour
 
 		_lockMaterial = lockMat;
 		
+		ProgressKeeper.keysChanged -= OnKeysChanged;
 		ProgressKeeper.keysChanged += OnKeysChanged;
 		// Applies the tint right away for the current key count.
 		OnKeysChanged();
