@@ -18,5 +18,6 @@ public class PositionConstraint : MonoBehaviour
 		// Resets the world rotation every frame after Update, so the object stays upright whatever
 		// its parent does.
 		_transform.rotation = Quaternion.identity;
+		_transform.position = target.position + _offset;
 	}
 }
