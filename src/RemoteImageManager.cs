@@ -96,7 +96,14 @@ public class RemoteImageManager
 		
             node = _inactiveImages.First;
             _inactiveImages.RemoveFirst();
-            _ids.Remove(node.Value.name);
+            if (node.Value != null)
+            {
+                _ids.Remove(node.Value.name);
+            }
+            else
+            {
+                RemoveIdForNode(node);
+            }
             node.Value = null;
         }
         else
@@ -115,6 +122,11 @@ public class RemoteImageManager
         if (www.error != null)
         {
             Debug.Log("Error attempting to load image: "+www.error);
+            if (_ids.ContainsKey(id) && _ids[id] == node)
+            {
+                _ids.Remove(id);
+                node.List.Remove(node);
+            }
             if (callback != null)
             {
                 callback(null);
@@ -139,6 +151,18 @@ public class RemoteImageManager
         if (callback != null)
         {
             callback(tex);
+        }
+    }
+
+    private void RemoveIdForNode(LinkedListNode<Texture2D> node)
+    {
+        foreach (KeyValuePair<string, LinkedListNode<Texture2D>> pair in _ids)
+        {
+            if (pair.Value == node)
+            {
+                _ids.Remove(pair.Key);
+                return;
+            }
         }
     }
 }
