@@ -88,9 +88,9 @@ public class SlicedMultiMesh : MonoBehaviour
                     rightIndices.Add(i);
                 }
 
-                // The original copies are stored in the parent's space too, and SetVerts writes
+                // The original copies are stored in the mesh's own space, since SetVerts writes
                 // those back into the mesh's own vertex array.
-                _originalVerts[i] = pos;
+                _originalVerts[i] = _verts[i];
             }
 		
             _topIndices = topIndices.ToArray();
