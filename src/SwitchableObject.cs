@@ -703,7 +703,7 @@ public class SwitchableObject : LevelUpdateable, ITriggerable
 		//设置旋转量
 		var rotation = _startRotation + deltaTime * nTime;
 		//重新设定旋转量
-		_transform.rotation = Quaternion.AngleAxis(rotation, Vector3.forward);
+		_transform.rotation = Quaternion.AngleAxis(_direction < 0 ? -rotation : rotation, Vector3.forward);
 	}
 
 	/// <summary>
