@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 // This is static information about the tower
@@ -20,7 +21,7 @@ public class TowerCompletionData
 		artifactPieces = 0;
 	}
 	
-	public TowerCompletionData (string data)
+	public TowerCompletionData (string data) : this ()
 	{
 		Update (data);	
 	}
@@ -71,7 +72,7 @@ public class TowerCompletionData
 		string[] d = data.Split (','); 
 		
 		// Text with other than six fields is ignored and the old values stay; for a new object
-		// built from text, all of them stay zero.
+		// built from text, the defaults of the parameterless constructor stay.
 		if (d.Length != 6) {
 			Debug.Log ("Bad level data length");
 			return;
@@ -82,7 +83,7 @@ public class TowerCompletionData
 		highCoins = Int32.Parse (d[0]);
 		lowDeaths = Int32.Parse (d[1]);
 		enemiesKilled = Int32.Parse (d[2]);
-		bestTime = Single.Parse (d[3]);
+		bestTime = Single.Parse (d[3], CultureInfo.InvariantCulture);
 		completedChallenges = Int32.Parse (d[4]);
 		artifactPieces = UInt32.Parse (d[5]);
 	}
@@ -91,6 +92,6 @@ public class TowerCompletionData
 	{
 		// Written in the same field order Update reads, for example 120,3,15,42.5,1,255.
 		return highCoins + "," + lowDeaths + "," + enemiesKilled + "," +
-			bestTime + "," + completedChallenges + "," + artifactPieces;
+			bestTime.ToString (CultureInfo.InvariantCulture) + "," + completedChallenges + "," + artifactPieces;
 	}
 }
