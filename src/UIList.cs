@@ -453,6 +453,7 @@ public abstract class UIList <T> : UIListBase
 		else if(_pressedElement != null)
 		{
 			_pressedElement.OnPress(false);
+			OnTouchStopped();
 		}
 		else
 		{
@@ -477,6 +478,7 @@ public abstract class UIList <T> : UIListBase
 		if(_pressedElement != null)
 		{
 			_pressedElement.OnClick();
+			OnTouchStopped();
 		}
 		else
 		{
