@@ -32,7 +32,9 @@ public class UIMagnifyingGlass : MonoBehaviour {
 		// Published globally so any shader can sample the map as _MapBackground.
 		Shader.SetGlobalTexture("_MapBackground", _backgroundTexture);
 		
-		background.sharedMaterials[0] = _backgroundMaterial;
+		Material[] backgroundMaterials = background.sharedMaterials;
+		backgroundMaterials[0] = _backgroundMaterial;
+		background.sharedMaterials = backgroundMaterials;
 	}
 	
 	void OnDestroy () {
