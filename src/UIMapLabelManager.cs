@@ -108,11 +108,12 @@ public class UIMapLabelManager : MonoBehaviour {
 
 	public void SelectWorld (int world, Camera c) {
 		
-		// Hides every world's labels, then fades in; labels stay hidden unless Show is called.
+		// Hides every world's labels, shows the selected world's, then fades in.
 		for (int i = 0; i < _labels.Length; i++) {
 			if (_labels[i] == null) continue;
 			_labels[i].Hide();
 		}
+		if (_labels[world] != null) _labels[world].Show();
 		mapCamera = c;
 		FadeLabels(true);
 	}

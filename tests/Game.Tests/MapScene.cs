@@ -207,6 +207,14 @@ public class MapScene
 		s.shareStatsText = SceneParts.Child(hud, "shareStatsText", new Vector3(-4f, -4f, 0f));
 		Button(s.shareStatsText, s.menu.gameObject, "ShareStatsText");
 
+		// The world selector, whose Start selects the current world's map (world 0 has none).
+		GameObject selector = SceneParts.Child(r, "selector", Vector3.zero, 0);
+		selector.AddComponent<BoxCollider>();
+		UIMapSelector worlds = selector.AddComponent<UIMapSelector>();
+		worlds.selectCamera = SceneParts.Child(r, "selectCamera", new Vector3(0f, 50f, 0f), 0).AddComponent<Camera>();
+		worlds.maps = new UIMapManager[] { null, s.manager };
+		worlds.selectorButton = SceneParts.Child(hud, "selectorButton", Vector3.zero);
+
 		root.SetActive(true);
 		EngineHost.Frames(settleFrames);
 		return s;

@@ -22,6 +22,9 @@ public class MapTests
 		Assert.False(world[2].unlocked);
 		Assert.True(world[0].seenArtifactCompleted);
 		Assert.True(InputManager.allowInput);
+		// The selected world shows a label at each of its towers.
+		UIMapLabel[] labels = scene.manager.labels.GetComponentsInChildren<UIMapLabel>();
+		Assert.Equal(world.towers.Length, labels.Length);
 		ObfuscatedFile saved = new ObfuscatedFile(WorldData.saveFileNameBase + 1);
 		Assert.True(saved.GetBool(world[1].name + TowerData.unlockedKey));
 		Assert.True(saved.GetBool(world[0].name + TowerData.artifactCompleteKey));
