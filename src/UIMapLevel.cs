@@ -154,7 +154,7 @@ public class UIMapLevel : UIMapElement {
 		}
 		else
 		{		
-			if(!tower.seenArtifactCompleted)
+			if(!tower.seenArtifactCompleted && tower.artifactCompleted)
 			{
 				AnimateCompletedArtifact(callback);
 				return;
