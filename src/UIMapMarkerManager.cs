@@ -38,6 +38,8 @@ public class UIMapMarkerManager : MonoBehaviour {
 		_markers = new List<UIMapMarker>[l.Count];
 		for(int n=0; n<_markers.Length; ++n)
 			_markers[n] = new List<UIMapMarker>(10);
+		
+		OnFriendsUpdated();
 	}
 	
 	public List<UIMapMarker> SelectedFriends(Ray r)
@@ -119,6 +121,10 @@ public class UIMapMarkerManager : MonoBehaviour {
 	protected void OnLoggedOut()
 	{
 		marker.recycler.FreeAll();
+		
+		if(_markers != null)
+			for(int n=0; n<_markers.Length; ++n)
+				_markers[n].Clear();
 	}
 	
 }

@@ -48,6 +48,8 @@ public class SocialTests
 			Assert.Equal("friend 0", map.socialTabs.names[0].text);
 			Assert.False(map.socialTabs.tabs[1].activeSelf);
 			Assert.False(map.SelectElement(RayDownAtMarker(4)));
+			// The map built again, as on the return from a level, shows the friends loaded before.
+			Assert.True(BuildFriendMap().SelectElement(RayDownAtMarker(2)));
 
 			// Back on the menu after passing tower 5 the menu submits. The player then logs out, so
 			// its own flow ignores the friend's login, and the friend (as above) asks for uid 0.
@@ -163,8 +165,8 @@ public class SocialTests
 		map.markers = markersObject.AddComponent<UIMapMarkerManager>();
 		map.markers.marker = marker;
 		map.markers.markerOffset = new Vector3(0, 0, 5);
-		map.markers.Initialize(levels);
 		markersObject.SetActive(true);
+		map.markers.Initialize(levels);
 
 		GameObject tabsObject = new GameObject("tabs");
 		tabsObject.SetActive(false);
