@@ -97,8 +97,9 @@ public class UIReceivedClothing : MonoBehaviour {
 	
 	protected void OnHidden()
 	{
-		if(_callback != null) _callback();
-		// The callback is cleared after it runs, so a second hide cannot call it again.
+		System.Action cb = _callback;
+		// The callback is cleared before it runs, so a second hide cannot call it again.
 		_callback = null;
+		if(cb != null) cb();
 	}
 }
