@@ -61,6 +61,5 @@ public class UIRenameButton : MonoBehaviour {
 	public void Hide()
 	{
 		gameObject.SetActive(false);
-		_penguin = null;
 	}
 }
