@@ -50,14 +50,14 @@ public class PenguinNames : ScriptableObject {
 		}
 		
 		// Select a name randomly among those we haven't used
-		int num = Random.Range(0, count);
+		int skip = Random.Range(0, count);
 		string name = names[0];
 		for(int i = 0; i < names.Length; i++) {
 			if(_used[i])
 				continue;
 			
-			if(num > 0) {
-				num--;
+			if(skip > 0) {
+				skip--;
 			}
 			else {
 				name = names[i];

@@ -58,11 +58,11 @@ public class RampCollider : SaveableObject
 	{
 		base.DeserializeData(reader, version, levelMatrix);
 		this._direction = reader.ReadByte();
-		float num = (float)reader.ReadByte();
-		float num2 = 4f;
+		float width = reader.ReadByte();
+		float depth = 4f;
 		// Height scale is width times levelMatrix.m00, so a mirrored level flips it; depth is
 		// always 4.
-		this._transform.localScale = new Vector3(num, levelMatrix.m00 * num, num2);
+		this._transform.localScale = new Vector3(width, levelMatrix.m00 * width, depth);
 	}
 
 	public override void OnDeserialized(GRList<SaveableObject> objects)

@@ -43,13 +43,13 @@ public class RandomizedClothingList : ScriptableObject {
 		}
 		
 		// Now select an attachment
-		int num = Random.Range(0, returnableCount);
+		int skip = Random.Range(0, returnableCount);
 		for(int i = 0; i < _collectionCounts.Length; i++) {
 			if(_collectionCounts[i] > minCount)
 				continue;
 				
-			if(num > 0) {
-				num--;
+			if(skip > 0) {
+				skip--;
 			}
 			else {
 				return ProgressKeeper.wardrobe[clothes[i].id];

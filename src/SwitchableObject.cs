@@ -810,8 +810,8 @@ public class SwitchableObject : LevelUpdateable, ITriggerable
 	/// <returns></returns>
 	protected float NormalTime(float time)
 	{
-		float num = _endTime - _startTime;
-		return (time - _startTime) / num;
+		float duration = _endTime - _startTime;
+		return (time - _startTime) / duration;
 	}
 
 	/// <summary>
@@ -835,9 +835,9 @@ public class SwitchableObject : LevelUpdateable, ITriggerable
 			returnTime = stepTime * 0.5f;
 		}
 
-		float num = _endTime - _startTime;
+		float duration = _endTime - _startTime;
 
-		return (returnTime - _startTime) / num;
+		return (returnTime - _startTime) / duration;
 	}
 
 	/// <summary>
@@ -859,9 +859,9 @@ public class SwitchableObject : LevelUpdateable, ITriggerable
 			returnTime = stepTime * 0.25f;
 		}
 
-		float num = _endTime - _startTime;
+		float duration = _endTime - _startTime;
 
-		return (returnTime - _startTime) / num;
+		return (returnTime - _startTime) / duration;
 	}
 
 	/// <summary>
@@ -885,9 +885,9 @@ public class SwitchableObject : LevelUpdateable, ITriggerable
 			returnTime = stepTime * 0.5f;
 		}
 
-		float num = _endTime - _startTime;
+		float duration = _endTime - _startTime;
 
-		return (returnTime - _startTime) / num;
+		return (returnTime - _startTime) / duration;
 	}
 
 	/// <summary>
@@ -909,9 +909,9 @@ public class SwitchableObject : LevelUpdateable, ITriggerable
 			returnTime = stepTime * 0.25f;
 		}
 
-		float num = _endTime - _startTime;
+		float duration = _endTime - _startTime;
 
-		return (returnTime - _startTime) / num;
+		return (returnTime - _startTime) / duration;
 	}
 
 	/// <summary>

@@ -285,9 +285,9 @@ public class TeslaArc
 		}
 
 		//旋转角度
-		float num = Mathf.Lerp(_startingRotation, _endingRotation, animateTime);
+		float angle = Mathf.Lerp(_startingRotation, _endingRotation, animateTime);
 		//正弦函数，计算方向
-		return new Vector3(Mathf.Sin(num * 0.017453292f), Mathf.Cos(num * 0.017453292f), 0f);
+		return new Vector3(Mathf.Sin(angle * Mathf.Deg2Rad), Mathf.Cos(angle * Mathf.Deg2Rad), 0f);
 	}
 
 	/// <summary>
@@ -588,11 +588,11 @@ public class TeslaBall : MonoBehaviour
 		Vector2[] uvs = new Vector2[vertices.Length];
 
 		//圆环
-		float num = 0.19634955f;
+		float sliceAngle = 0.19634955f;
 		// Divides the circle into 32 slices for a disc fan. The last vertex is the centre.
 		for (int i = 0; i < vertices.Length - 1; i++)
 		{
-			Vector2 normalizedVector = new Vector3(Mathf.Sin(num * i), Mathf.Cos(num * i));
+			Vector2 normalizedVector = new Vector3(Mathf.Sin(sliceAngle * i), Mathf.Cos(sliceAngle * i));
 			vertices[i] = new Vector3(normalizedVector.x * r, normalizedVector.y * r, d);
 			//计算uv
 			uvs[i] = normalizedVector * 0.5f + new Vector2(0.5f, 0.5f);

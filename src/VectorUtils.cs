@@ -52,13 +52,12 @@ public class VectorUtils
 	
 	public static Vector3 NearestPointOnPlane(Vector3 planeNormal, Vector3 planePoint, Vector3 point)
 	{
-	    Vector3 vector3 = planeNormal;
-	    Vector3 vector3_1 = point - planePoint;
+	    Vector3 offset = point - planePoint;
 	    // Dividing by the normal's squared length means the normal need not be unit length.
-	    float num = -Vector3.Dot(vector3, vector3_1);
-	    float num1 = Vector3.Dot(vector3, vector3);
-	    num = num / num1;
-		return point + num * vector3;
+	    float distance = -Vector3.Dot(planeNormal, offset);
+	    float normalSqrLength = Vector3.Dot(planeNormal, planeNormal);
+	    distance = distance / normalSqrLength;
+		return point + distance * planeNormal;
 	}
 	
 	//find max of x,y,z
@@ -69,9 +68,9 @@ public class VectorUtils
 		// For example, with places 2, off is 100, so 1.234 becomes 123.4, rounds to 123, then
 		// 1.23.
 		float off = Mathf.Pow(10f, places);
-		v.x = Mathf.Round(v.x * off) / (float)off;
-		v.y = Mathf.Round(v.y * off) / (float)off;
-		v.z = Mathf.Round(v.z * off) / (float)off;
+		v.x = Mathf.Round(v.x * off) / off;
+		v.y = Mathf.Round(v.y * off) / off;
+		v.z = Mathf.Round(v.z * off) / off;
 		return v;
 	}
 	
@@ -132,9 +131,9 @@ public class VectorUtils
 	/// (0,1,z).
 	/// </summary>
 	public static Vector3 PerpXY(Vector3 v) {
-        float num = v.x;
+        float x = v.x;
         v.x = -v.y;
-        v.y = num;
+        v.y = x;
 		return v;
     }
 	
