@@ -281,9 +281,9 @@ public class ProgressKeeper : MonoBehaviour
 	{
 		get
 		{
-			// worldRegistry[1][3] is indexed as world then level; the review and recording checks
-			// all hinge on that one level being passed.
-			return ProgressKeeper.worldRegistry[1][3].passed;
+			// worldRegistry[1][KAMCORD_LEVEL] is indexed as world then level; the review checks
+			// hinge on the same level (REVIEW_LEVEL) being passed.
+			return ProgressKeeper.worldRegistry[1][ProgressKeeper.KAMCORD_LEVEL].passed;
 		}
 	}
 
@@ -291,7 +291,7 @@ public class ProgressKeeper : MonoBehaviour
 	{
 		get
 		{
-			return !ProgressKeeper.reviewedApp && ProgressKeeper.worldRegistry[1][3].passed;
+			return !ProgressKeeper.reviewedApp && ProgressKeeper.worldRegistry[1][ProgressKeeper.REVIEW_LEVEL].passed;
 		}
 	}
 
@@ -301,7 +301,7 @@ public class ProgressKeeper : MonoBehaviour
 		{
 			// Needs at least two wins since the current version was recorded;
 			// OnNewVersionInstalled resets the count.
-			return !ProgressKeeper.gaveReviewBribe && ProgressKeeper.winsThisVersion >= 2 && ProgressKeeper.worldRegistry[1][3].passed;
+			return !ProgressKeeper.gaveReviewBribe && ProgressKeeper.winsThisVersion >= 2 && ProgressKeeper.worldRegistry[1][ProgressKeeper.REVIEW_LEVEL].passed;
 		}
 	}
 
@@ -321,15 +321,15 @@ public class ProgressKeeper : MonoBehaviour
 	{
 		get
 		{
-			int num = 5;
-			for (int i = 5; i < ProgressKeeper.wardrobe.outfits.Length; i++)
+			int count = ProgressKeeper.startingPenguins;
+			for (int i = ProgressKeeper.startingPenguins; i < ProgressKeeper.wardrobe.outfits.Length; i++)
 			{
 				if (ProgressKeeper.wardrobe.outfits[i].unlocked)
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 
@@ -434,20 +434,20 @@ public class ProgressKeeper : MonoBehaviour
 		}
 		// A version key still in the old prefs store means the save predates the file store, so
 		// every part loads from prefs and is then moved over.
-		bool flag = ObfuscatedPrefs.GetString(ProgressKeeper.versionKey, "none") != "none";
+		bool fromPrefs = ObfuscatedPrefs.GetString(ProgressKeeper.versionKey, "none") != "none";
 		ProgressKeeper.penguinNames = PenguinNames.Load();
 		ProgressKeeper.penguinNames.LoadProgress();
 		ProgressKeeper.statCollector = new StatCollector();
 		ProgressKeeper.statCollector.statsEnabled = true;
 		ProgressKeeper.statCollector.LoadProgress();
 		ProgressKeeper.worldRegistry = WorldRegistry.LoadRegistry();
-		ProgressKeeper.worldRegistry.LoadProgress(flag);
+		ProgressKeeper.worldRegistry.LoadProgress(fromPrefs);
 		ProgressKeeper.wardrobe = Wardrobe.Load();
-		ProgressKeeper.wardrobe.LoadProgress(flag);
+		ProgressKeeper.wardrobe.LoadProgress(fromPrefs);
 		ProgressKeeper.clothingStore = ClothingStoreManager.Load();
-		ProgressKeeper.clothingStore.LoadProgress(flag);
-		ProgressKeeper.LoadData(flag);
-		if (flag)
+		ProgressKeeper.clothingStore.LoadProgress(fromPrefs);
+		ProgressKeeper.LoadData(fromPrefs);
+		if (fromPrefs)
 		{
 			ProgressKeeper.SwapSaveFile();
 		}
@@ -458,28 +458,28 @@ public class ProgressKeeper : MonoBehaviour
 		}
 		// Grants one of each power-up whose level is passed but which was never unlocked, so older
 		// saves get the grant the level would now give.
-		bool flag2 = false;
-		if (!ProgressKeeper.continuesUnlocked && ProgressKeeper.worldRegistry[1][2].passed)
+		bool granted = false;
+		if (!ProgressKeeper.continuesUnlocked && ProgressKeeper.worldRegistry[1][ProgressKeeper.CONTINUE_LEVEL].passed)
 		{
 			ProgressKeeper.AddContinues(1);
-			flag2 = true;
+			granted = true;
 		}
-		if (!ProgressKeeper.artifactRadarsUnlocked && ProgressKeeper.worldRegistry[1][4].passed)
+		if (!ProgressKeeper.artifactRadarsUnlocked && ProgressKeeper.worldRegistry[1][ProgressKeeper.RADAR_LEVEL].passed)
 		{
 			ProgressKeeper.AddArtifactRadars(1);
-			flag2 = true;
+			granted = true;
 		}
-		if (!ProgressKeeper.coinMagnetsUnlocked && ProgressKeeper.worldRegistry[1][5].passed)
+		if (!ProgressKeeper.coinMagnetsUnlocked && ProgressKeeper.worldRegistry[1][ProgressKeeper.MAGNET_LEVEL].passed)
 		{
 			ProgressKeeper.AddCoinMagnets(1);
-			flag2 = true;
+			granted = true;
 		}
-		if (!ProgressKeeper.powerBeaksUnlocked && ProgressKeeper.worldRegistry[1][6].passed)
+		if (!ProgressKeeper.powerBeaksUnlocked && ProgressKeeper.worldRegistry[1][ProgressKeeper.POWERBEAK_LEVEL].passed)
 		{
 			ProgressKeeper.AddPowerBeaks(1);
-			flag2 = true;
+			granted = true;
 		}
-		if (flag2)
+		if (granted)
 		{
 			ProgressKeeper._saveFile.Save();
 		}
@@ -680,18 +680,18 @@ public class ProgressKeeper : MonoBehaviour
 		{
 			return null;
 		}
-		int num = ProgressKeeper.worldRegistry.TotalCollectedArtifacts();
+		int artifacts = ProgressKeeper.worldRegistry.TotalCollectedArtifacts();
 		string result = null;
-		for (int i = 5; i < ProgressKeeper.wardrobe.outfits.Length; i++)
+		for (int i = ProgressKeeper.startingPenguins; i < ProgressKeeper.wardrobe.outfits.Length; i++)
 		{
 			if (!ProgressKeeper.wardrobe.outfits[i].unlocked)
 			{
-				int num2 = i - 5;
-				if (num2 >= ProgressKeeper.penguinCosts.Length)
+				int costIndex = i - ProgressKeeper.startingPenguins;
+				if (costIndex >= ProgressKeeper.penguinCosts.Length)
 				{
 					break;
 				}
-				if (num >= ProgressKeeper.penguinCosts[num2])
+				if (artifacts >= ProgressKeeper.penguinCosts[costIndex])
 				{
 					result = ProgressKeeper.wardrobe.outfits[i].name;
 					break;
@@ -710,24 +710,24 @@ public class ProgressKeeper : MonoBehaviour
 		// Unlike CheckUnlockPenguins, this unlocks every affordable outfit in one pass and fires
 		// penguinsChanged once.
 		int artifacts = ProgressKeeper.worldRegistry.TotalCollectedArtifacts();
-		bool flag = false;
-		for (int i = 5; i < ProgressKeeper.wardrobe.outfits.Length; i++)
+		bool unlocked = false;
+		for (int i = ProgressKeeper.startingPenguins; i < ProgressKeeper.wardrobe.outfits.Length; i++)
 		{
 			if (!ProgressKeeper.wardrobe.outfits[i].unlocked)
 			{
-				int num = i - 5;
-				if (num >= ProgressKeeper.penguinCosts.Length)
+				int costIndex = i - ProgressKeeper.startingPenguins;
+				if (costIndex >= ProgressKeeper.penguinCosts.Length)
 				{
 					break;
 				}
-				if (artifacts >= ProgressKeeper.penguinCosts[num])
+				if (artifacts >= ProgressKeeper.penguinCosts[costIndex])
 				{
-					flag = true;
+					unlocked = true;
 					ProgressKeeper.wardrobe.outfits[i].Unlock();
 				}
 			}
 		}
-		if (flag && ProgressKeeper.penguinsChanged != null)
+		if (unlocked && ProgressKeeper.penguinsChanged != null)
 		{
 			ProgressKeeper.penguinsChanged();
 		}
@@ -743,16 +743,16 @@ public class ProgressKeeper : MonoBehaviour
 		{
 			return -1;
 		}
-		int num = index - 5;
-		if (num < 0)
+		int costIndex = index - ProgressKeeper.startingPenguins;
+		if (costIndex < 0)
 		{
 			return 0;
 		}
-		if (num >= ProgressKeeper.penguinCosts.Length)
+		if (costIndex >= ProgressKeeper.penguinCosts.Length)
 		{
 			return -1;
 		}
-		return ProgressKeeper.penguinCosts[num];
+		return ProgressKeeper.penguinCosts[costIndex];
 	}
 
 	public static ClothingData[] PurchaseClothingTier(ClothingStoreTier t, bool seen)
@@ -779,15 +779,15 @@ public class ProgressKeeper : MonoBehaviour
 
 	public static int AvailableClothingItems()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < ProgressKeeper.clothingStore.items.Length; i++)
 		{
 			if (ProgressKeeper.clothingStore.items[i].coins <= ProgressKeeper.coins)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static void ReviewApp()
@@ -999,52 +999,52 @@ public class ProgressKeeper : MonoBehaviour
 
 	protected static void OnCoins0Purchased()
 	{
-		ProgressKeeper.AddCoins(5000);
+		ProgressKeeper.AddCoins(ProgressKeeper.COIN_AMOUNT_0);
 	}
 
 	protected static void OnCoins1Purchased()
 	{
-		ProgressKeeper.AddCoins(50000);
+		ProgressKeeper.AddCoins(ProgressKeeper.COIN_AMOUNT_1);
 	}
 
 	protected static void OnCoins2Purchased()
 	{
-		ProgressKeeper.AddCoins(150000);
+		ProgressKeeper.AddCoins(ProgressKeeper.COIN_AMOUNT_2);
 	}
 
 	protected static void OnMagnetPurchased()
 	{
-		ProgressKeeper.AddCoinMagnets(3);
+		ProgressKeeper.AddCoinMagnets(ProgressKeeper.POWERUP_AMOUNT);
 	}
 
 	protected static void OnRadarPurchased()
 	{
-		ProgressKeeper.AddArtifactRadars(3);
+		ProgressKeeper.AddArtifactRadars(ProgressKeeper.POWERUP_AMOUNT);
 	}
 
 	protected static void OnPowerBeakPurchased()
 	{
-		ProgressKeeper.AddPowerBeaks(3);
+		ProgressKeeper.AddPowerBeaks(ProgressKeeper.POWERUP_AMOUNT);
 	}
 
 	protected static void OnContinuePurchased()
 	{
-		ProgressKeeper.AddContinues(5);
+		ProgressKeeper.AddContinues(ProgressKeeper.CONTINUE_AMOUNT);
 	}
 
 	protected static void OnFacebook()
 	{
-		ProgressKeeper.AddCoins(1000);
+		ProgressKeeper.AddCoins(ProgressKeeper.SOCIAL_AMOUNT);
 	}
 
 	protected static void OnTwitter()
 	{
-		ProgressKeeper.AddCoins(1000);
+		ProgressKeeper.AddCoins(ProgressKeeper.SOCIAL_AMOUNT);
 	}
 
 	protected static void OnVungle()
 	{
-		ProgressKeeper.AddCoins(300);
+		ProgressKeeper.AddCoins(ProgressKeeper.VIDEO_AMOUNT);
 	}
 
 	protected static void OnDailyOutfitPurchased()
