@@ -203,7 +203,7 @@ public class Artifact : MonoBehaviour
 	{
 		rotator.localRotation = Quaternion.identity;
 		
-		float a = ((float)spins) * -90.0f;
+		float a = spins * -90.0f;
 		Vector3 axis = s.axis;
 		
 		for(int i = 0; i < s.indices.Length; i++)
@@ -243,7 +243,7 @@ public class Artifact : MonoBehaviour
 	{
 		rotator.localRotation = Quaternion.identity;
 		
-		float a = ((float)spins) * -90.0f;
+		float a = spins * -90.0f;
 		Vector3 axis = s.axis;
 		
 		for(int i = 0; i < s.indices.Length; i++)

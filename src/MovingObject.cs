@@ -291,7 +291,7 @@ public class MovingObject : LevelUpdateable
     {
         float cycle = t / this._moveCycleTime + this._moveOffset;
         // Wraps the phase into -1..1. An offset of 0.25 at t = 0 gives -0.5.
-        return (cycle - (float)Mathf.FloorToInt(cycle) - 0.5f) * 2f;
+        return (cycle - Mathf.FloorToInt(cycle) - 0.5f) * 2f;
     }
     protected float StepMoveTime(float t)
     {
@@ -308,7 +308,7 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.5f;
         }
         float cycle = stepTime / this._moveCycleTime + this._moveOffset;
-        return (cycle - (float)Mathf.FloorToInt(cycle) - 0.5f) * 2f;
+        return (cycle - Mathf.FloorToInt(cycle) - 0.5f) * 2f;
     }
     protected float StepMoveHalfTime(float t)
     {
@@ -324,7 +324,7 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.25f;
         }
         float cycle = stepTime / this._moveCycleTime + this._moveOffset;
-        return (cycle - (float)Mathf.FloorToInt(cycle) - 0.5f) * 2f;
+        return (cycle - Mathf.FloorToInt(cycle) - 0.5f) * 2f;
     }
     protected float StepMoveBounceTime(float t)
     {
@@ -341,7 +341,7 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.5f;
         }
         float cycle = stepTime / this._moveCycleTime + this._moveOffset;
-        return (cycle - (float)Mathf.FloorToInt(cycle) - 0.5f) * 2f;
+        return (cycle - Mathf.FloorToInt(cycle) - 0.5f) * 2f;
     }
     protected float StepMoveBounceHalfTime(float t)
     {
@@ -356,12 +356,12 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.25f;
         }
         float cycle = stepTime / this._moveCycleTime + this._moveOffset;
-        return (cycle - (float)Mathf.FloorToInt(cycle) - 0.5f) * 2f;
+        return (cycle - Mathf.FloorToInt(cycle) - 0.5f) * 2f;
     }
     protected float NormalRotationTime(float t)
     {
         float cycle = t / this._rotationCycleTime + this._rotationOffset;
-        return cycle - (float)Mathf.FloorToInt(cycle);
+        return cycle - Mathf.FloorToInt(cycle);
     }
     protected float StepRotationTime(float t)
     {
@@ -376,7 +376,7 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.5f;
         }
         float cycle = stepTime / this._rotationCycleTime + this._rotationOffset;
-        return cycle - (float)Mathf.FloorToInt(cycle);
+        return cycle - Mathf.FloorToInt(cycle);
     }
     protected float StepRotationHalfTime(float t)
     {
@@ -391,7 +391,7 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.25f;
         }
         float cycle = stepTime / this._rotationCycleTime + this._rotationOffset;
-        return cycle - (float)Mathf.FloorToInt(cycle);
+        return cycle - Mathf.FloorToInt(cycle);
     }
     protected float StepRotationBounceTime(float t)
     {
@@ -406,7 +406,7 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.5f;
         }
         float cycle = stepTime / this._rotationCycleTime + this._rotationOffset;
-        return cycle - (float)Mathf.FloorToInt(cycle);
+        return cycle - Mathf.FloorToInt(cycle);
     }
     protected float StepRotationBounceHalfTime(float t)
     {
@@ -421,7 +421,7 @@ public class MovingObject : LevelUpdateable
             stepTime = step * 0.25f;
         }
         float cycle = stepTime / this._rotationCycleTime + this._rotationOffset;
-        return cycle - (float)Mathf.FloorToInt(cycle);
+        return cycle - Mathf.FloorToInt(cycle);
     }
     /// <summary>
     /// Two cubic Bezier passes: the first gives an easing curve, the second one that overshoots
