@@ -450,13 +450,12 @@ public abstract class UIList <T> : UIListBase
 			
 			_pressTime = Time.time + minPressTolerance;
 		}
-		else if(_pressedElement != null)
-		{
-			_pressedElement.OnPress(false);
-			OnTouchStopped();
-		}
 		else
 		{
+			if(_pressedElement != null)
+			{
+				_pressedElement.OnPress(false);
+			}
 			OnTouchStopped();
 		}
 	}
@@ -478,12 +477,8 @@ public abstract class UIList <T> : UIListBase
 		if(_pressedElement != null)
 		{
 			_pressedElement.OnClick();
-			OnTouchStopped();
 		}
-		else
-		{
-			OnTouchStopped();
-		}
+		OnTouchStopped();
 	}
 	
 	
