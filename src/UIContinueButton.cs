@@ -14,6 +14,7 @@ public class UIContinueButton : MonoBehaviour {
     if (ProgressKeeper.continues <= 0)
       return;
 
+    parent.UseContinue();
     renderer.sharedMaterial = ProgressKeeper.continues > 0 ? enabledMaterial : disabledMaterial;
   }
 }

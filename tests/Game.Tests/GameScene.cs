@@ -9,7 +9,7 @@ using UnityEngine;
 /// world 1, tower 0), set GameState.currentWorld/currentTower if another tower is wanted, then
 /// GameScene.Build(). The HUD buttons that send InGameUI's messages are the pause button's two
 /// faces, the pause menu's and the game over panel's restart and menu, and the continue popup's
-/// continue, at fixed places (SceneParts.Tap them through hudCamera).
+/// UIContinueButton, at fixed places (SceneParts.Tap them through hudCamera).
 /// </summary>
 public class GameScene
 {
@@ -124,7 +124,10 @@ public class GameScene
 		s.continueScreen = continueObject.AddComponent<UIContinueScreen>();
 		s.continueScreen.gameOver = s.gameOver;
 		s.continueScreen.continuePopup = SceneParts.Widget<AnimateShownHidden>(r, "continuePopup", Vector3.zero, true);
-		Button(s.continueScreen.continuePopup.transform, "useContinue", continuePlace, continueObject, "UseContinue");
+		GameObject useContinue = SceneParts.Child(s.continueScreen.continuePopup.transform, "useContinue", continuePlace);
+		useContinue.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 1f);
+		useContinue.AddComponent<MeshRenderer>();
+		useContinue.AddComponent<UIContinueButton>().parent = s.continueScreen;
 		s.continueScreen.videoContinueButton = SceneParts.Widget<AnimateShownHidden>(r, "videoContinue", Vector3.zero, true);
 		s.continueScreen.continueCount = SceneParts.Text(r, "text", Vector3.zero);
 		s.continueScreen.popup = popup;
